@@ -86,7 +86,7 @@ public class Dialog : FContainer
 	/// Starts the open animation. The current position, scale and alpha become the target state, so
 	/// set them before calling this.
 	/// </summary>
-	public virtual void Show(DialogAnimations animation)
+	public virtual void Show(DialogAnimations animation = DialogAnimations.GrowShrinkAlpha)
 	{
 		if (_darkenBackground) {
 			//-- background must cover the whole screen, however the device is rotated,
@@ -133,7 +133,7 @@ public class Dialog : FContainer
 	/// Starts the close animation from wherever the dialog is now; position, scale and alpha at
 	/// this moment are what it animates away from.
 	/// </summary>
-	public virtual void Hide(DialogAnimations animation)
+	public virtual void Hide(DialogAnimations animation = DialogAnimations.GrowShrinkAlpha)
 	{
 		_animation = animation;
 		_progress = 0;

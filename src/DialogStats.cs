@@ -294,7 +294,7 @@ public class DialogStats : Dialog
             string scoreShareText = TextManager.GetInstance().GetText("SHARE_TEXT_STATS");
             _sharing = true;
             // The info and close buttons fade out during sharing and fade back in once
-            // SocialManager reports Closed.
+            // SocialManager is back to Idle.
             Go.to(_buttonInfo, 0.2f, new TweenConfig().floatProp("alpha", 0));
             Go.to(_buttonClose, 0.2f, new TweenConfig().floatProp("alpha", 0));
             // Sharing can leave the app, so the next session reset is skipped to keep the session
@@ -316,9 +316,9 @@ public class DialogStats : Dialog
         if (_sharing == true)
         {
             // While sharing, this dialog drives SocialManager.Update each frame until its state is
-            // Closed.
+            // back to Idle.
             SocialManager.instance.Update(JumpCarMain.time);
-            if (SocialManager.instance.state == SocialManagerStates.Closed)
+            if (SocialManager.instance.state == SocialManagerStates.Idle)
             {
                 _sharing = false;
                 Go.to(_buttonInfo, 0.2f, new TweenConfig().floatProp("alpha", 1));

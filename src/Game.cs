@@ -199,9 +199,9 @@ public class Game : FContainer
             
             if (touched)
             {
-                // A jump starts only from the Moving state; holding the touch while airborne does
+                // A jump starts only from the Driving state; holding the touch while airborne does
                 // nothing more.
-                if (_car.state == CarStates.Moving)
+                if (_car.state == CarStates.Driving)
                 {
                     touchedReleased = false;
                     _car.StartJump();

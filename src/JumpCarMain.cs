@@ -292,7 +292,7 @@ public class JumpCarMain : MonoBehaviour
     {
         fparams.targetFrameRate = 60;
         
-        if(Settings.instance.qualityLevel == QualityLevel.LOW)
+        if(Settings.instance.qualityLevel == QualityLevel.Low)
         {
             // The low quality level halves the frame rate and turns off antialiasing. All other
             // levels keep 60 fps.

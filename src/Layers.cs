@@ -400,7 +400,7 @@ public class Layers : FContainer
             }
             
             if (enemy.carType == CarTypes.Enemy_Jump &&
-                enemy.state == CarStates.Moving &&
+                enemy.state == CarStates.Driving &&
                 enemy.layer == car.layer &&
                 enemy.dir != car.dir &&
                 Mathf.Abs(enemy.x - car.x) < (car.width * 1.75f))
@@ -411,7 +411,7 @@ public class Layers : FContainer
             }
             
             if (enemy.carType == CarTypes.Enemy_Jump &&
-                enemy.state == CarStates.Moving && car.state == CarStates.Moving &&
+                enemy.state == CarStates.Driving && car.state == CarStates.Driving &&
                 enemy.layer != null && car.layer != null &&
                 (enemy.layer.layerNr - car.layer.layerNr) > 1 &&
                 NMRandom.Int(100) < 2)

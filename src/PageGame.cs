@@ -699,7 +699,7 @@ public class PageGame : Page, FCapturedTouchableInterface, FSingleTouchableInter
 		case 5:
 			_logo.Update(JumpCarMain.time);
 			SocialManager.instance.Update(JumpCarMain.time);
-			if (SocialManager.instance.state == SocialManager.States.Done)
+			if (SocialManager.instance.state == SocialManagerStates.Idle)
 			{
 				_stateMachine.HandleEvent(1);
 			}

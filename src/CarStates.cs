@@ -1,0 +1,9 @@
+/// <summary>
+/// What a car is doing.
+/// </summary>
+public enum CarStates
+{
+    Driving,
+    Jumping,
+    Crashed
+}

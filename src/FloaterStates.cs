@@ -1,0 +1,10 @@
+/// <summary>
+/// The life of a Floater.
+/// </summary>
+public enum FloaterStates
+{
+    Appearing,
+    Floating,
+    Disappearing,
+    Done
+}

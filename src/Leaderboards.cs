@@ -1,0 +1,7 @@
+/// <summary>
+/// The game's leaderboards.
+/// </summary>
+public enum Leaderboards
+{
+    Best_Score
+}

@@ -1,0 +1,11 @@
+/// <summary>
+/// The states of a medal's entrance.
+/// </summary>
+public enum MedalStates
+{
+    Idle,
+    Delay,
+    Dropping,
+    Shake,
+    Done
+}

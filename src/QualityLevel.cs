@@ -1,0 +1,8 @@
+/// <summary>
+/// The graphics quality setting.
+/// </summary>
+public enum QualityLevel
+{
+    Low,
+    High
+}

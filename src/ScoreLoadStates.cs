@@ -1,0 +1,9 @@
+/// <summary>
+/// Where the loading of leaderboard scores stands.
+/// </summary>
+public enum ScoreLoadStates
+{
+    None,
+    Loading,
+    Done
+}

@@ -1,0 +1,9 @@
+/// <summary>
+/// Where the posting of a score stands.
+/// </summary>
+public enum ScorePostStates
+{
+    None,
+    Done,
+    Error
+}

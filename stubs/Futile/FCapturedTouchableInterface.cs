@@ -1,0 +1,4 @@
+// Stand-in for Futile's FCapturedTouchableInterface: marks a node that can capture touches.
+public interface FCapturedTouchableInterface
+{
+}

@@ -1,0 +1,6 @@
+// Stand-in for the FSpacer direction used with Futile in this game.
+public enum FSpacerType
+{
+    Vertical,
+    Horizontal
+}

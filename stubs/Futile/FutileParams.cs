@@ -1,0 +1,43 @@
+// Stand-in for Futile's FutileParams: the settings Futile.Init starts with (resolution levels, frame rate).
+using System;
+using System.Collections.Generic;
+
+public class FutileParams
+{
+    internal class FResolutionLevel
+    {
+        public float maxLength;
+        public float displayScale;
+        public float resourceScale;
+        public string resourceSuffix;
+    }
+
+    public bool shouldLerpToNearestResolutionLevel = true;
+    public FResolutionLevelPickMode resolutionLevelPickMode = FResolutionLevelPickMode.Upwards;
+    public FResolutionLevelPickDimension resolutionLevelPickDimension = FResolutionLevelPickDimension.Longest;
+    public int targetFrameRate = 60;
+
+    internal List<FResolutionLevel> resLevels = new List<FResolutionLevel>();
+    internal bool supportsLandscapeLeft;
+    internal bool supportsLandscapeRight;
+    internal bool supportsPortrait;
+    internal bool supportsPortraitUpsideDown;
+
+    public FutileParams(bool supportsLandscapeLeft, bool supportsLandscapeRight, bool supportsPortrait, bool supportsPortraitUpsideDown)
+    {
+        this.supportsLandscapeLeft = supportsLandscapeLeft;
+        this.supportsLandscapeRight = supportsLandscapeRight;
+        this.supportsPortrait = supportsPortrait;
+        this.supportsPortraitUpsideDown = supportsPortraitUpsideDown;
+    }
+
+    public void AddResolutionLevel(float maxLength, float displayScale, float resourceScale, string resourceSuffix)
+    {
+        FResolutionLevel level = new FResolutionLevel();
+        level.maxLength = maxLength;
+        level.displayScale = displayScale;
+        level.resourceScale = resourceScale;
+        level.resourceSuffix = resourceSuffix;
+        resLevels.Add(level);
+    }
+}

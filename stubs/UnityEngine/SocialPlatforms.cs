@@ -1,0 +1,46 @@
+// Stand-in for Unity's social platform interfaces (UnityEngine.SocialPlatforms): ISocialPlatform, ILocalUser, IScore.
+using System;
+
+namespace UnityEngine.SocialPlatforms
+{
+    public interface ISocialPlatform
+    {
+        ILocalUser localUser { get; }
+
+        void ReportProgress(string achievementID, double progress, Action<bool> callback);
+
+        void ReportScore(long score, string board, Action<bool> callback);
+
+        void LoadScores(string leaderboardID, Action<IScore[]> callback);
+
+        void ShowAchievementsUI();
+
+        void ShowLeaderboardUI();
+    }
+
+    public interface ILocalUser
+    {
+        void Authenticate(Action<bool> callback);
+
+        bool authenticated { get; }
+
+        string id { get; }
+
+        string userName { get; }
+    }
+
+    public interface IScore
+    {
+        string leaderboardID { get; }
+
+        long value { get; }
+
+        string formattedValue { get; }
+
+        string userID { get; }
+
+        DateTime date { get; }
+
+        int rank { get; }
+    }
+}

@@ -1,0 +1,63 @@
+// Stand-in for Unity's WWW (UnityEngine): a request that is done at once; a file:// URL reads the local file.
+using System;
+using System.IO;
+
+namespace UnityEngine
+{
+    public class WWW
+    {
+        private readonly string _url;
+        private readonly string localPath;
+        private AudioClip clip;
+
+        public WWW(string url)
+        {
+            _url = url;
+            if (url != null && url.StartsWith("file://", StringComparison.OrdinalIgnoreCase))
+            {
+                localPath = Uri.UnescapeDataString(url.Substring("file://".Length));
+            }
+        }
+
+        public string url
+        {
+            get { return _url; }
+        }
+
+        public bool isDone
+        {
+            get { return true; }
+        }
+
+        // Null when the file was read; otherwise why not (there is no network here).
+        public string error
+        {
+            get
+            {
+                if (localPath == null)
+                {
+                    return "no network in the stand-in player";
+                }
+                return File.Exists(localPath) ? null : "file not found: " + localPath;
+            }
+        }
+
+        // The clip in the file (the same clip on every call); isReadyToPlay once the file exists.
+        public AudioClip audioClip
+        {
+            get
+            {
+                if (clip == null)
+                {
+                    clip = AudioClip.LoadFromFile(localPath ?? _url ?? "");
+                }
+                return clip;
+            }
+        }
+
+        public AudioClip GetAudioClip(bool threeD)
+        {
+            return audioClip;
+        }
+    }
+}
