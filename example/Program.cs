@@ -129,7 +129,7 @@ public static class Program
     private static void ListNode(FNode node, float parentAlpha)
     {
         float alpha = parentAlpha * node.alpha;
-        if (!node.isVisible || alpha <= 0.0f)
+        if (!node.isVisible || alpha < 0.01f)
         {
             return;
         }

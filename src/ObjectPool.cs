@@ -31,15 +31,12 @@ public class ObjectPool<T>
     }
 
     /// <summary>
-    /// Takes the object back for reuse. Putting back an object that is already in the pool does
-    /// nothing, so it can never be handed out twice.
+    /// Takes the object back for reuse.
     /// </summary>
     public void PutObject(T obj)
     {
-        if (_objects.Remove(obj) || !_available.Contains(obj))
-        {
-            _available.Push(obj);
-        }
+        _objects.Remove(obj);
+        _available.Push(obj);
     }
 
     /// <summary>

@@ -22,9 +22,11 @@ public class SavedData
     {
         if (!PlayerPrefs.HasKey(key))
         {
+            Debug.Log("Saved data: nothing saved under " + key + " yet");
             return null;
         }
 
+        Debug.Log("Saved data: loaded " + key);
         return new SavedData(PlayerPrefs.GetString(key));
     }
 

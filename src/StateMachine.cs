@@ -26,16 +26,10 @@ public class StateMachine
 
     /// <summary>
     /// Runs the current state's handler for eventId and returns true, or returns false when there is
-    /// none (an event or state outside the table has none either).
+    /// none.
     /// </summary>
     public bool HandleEvent(int eventId)
     {
-        if (eventId < 0 || eventId >= _handlers.GetLength(0) ||
-            _state < 0 || _state >= _handlers.GetLength(1))
-        {
-            return false;
-        }
-
         Action handler = _handlers[eventId, _state];
 
         if (handler == null)

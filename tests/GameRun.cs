@@ -151,7 +151,7 @@ public abstract class GameRun : IDisposable
     private static void Collect(FNode node, float alpha, List<FNode> nodes)
     {
         alpha *= node.alpha;
-        if (!node.isVisible || alpha <= 0.0f)
+        if (!node.isVisible || alpha < 0.01f)
         {
             return;
         }

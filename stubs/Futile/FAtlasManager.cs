@@ -1,6 +1,7 @@
 // Stand-in for Futile's FAtlasManager: the loaded atlases, their elements by name, and the fonts.
 using System;
 using System.Collections.Generic;
+using UnityEngine;
 
 public class FAtlasManager
 {
@@ -30,7 +31,9 @@ public class FAtlasManager
             return;
         }
 
-        AddAtlas(FAtlas.LoadFromResources(atlasPath, Futile.resourceScale));
+        FAtlas atlas = FAtlas.LoadFromResources(atlasPath, Futile.resourceScale);
+        AddAtlas(atlas);
+        Debug.Log("Futile: loaded atlas " + atlasPath + " (" + atlas.elements.Count + " elements)");
     }
 
     public void UnloadAtlas(string atlasPath)
@@ -89,6 +92,7 @@ public class FAtlasManager
     {
         FAtlasElement element = GetElementWithName(elementName);
         _fontsByName[name] = new FFont(name, element, configPath, offsetX, offsetY, textParams);
+        Debug.Log("Futile: loaded font " + name + " from " + configPath);
     }
 
     public FFont GetFontWithName(string fontName)

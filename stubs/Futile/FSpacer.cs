@@ -124,7 +124,7 @@ public class FSpacer : FContainer
 
     internal override Rect GetLocalBounds()
     {
-        return bounds;
+        return new Rect(-_width * 0.5f, -_height * 0.5f, _width, _height);
     }
 
     public float width
@@ -144,9 +144,10 @@ public class FSpacer : FContainer
         get { return _height * 0.5f; }
     }
 
-    // The laid-out area, centred on the origin.
+    // The laid-out area measured from its bottom-left corner (ScoresGraph shifts touches into
+    // that space before testing them against it).
     public Rect bounds
     {
-        get { return new Rect(-_width * 0.5f, -_height * 0.5f, _width, _height); }
+        get { return new Rect(0.0f, 0.0f, _width, _height); }
     }
 }
