@@ -397,9 +397,12 @@ public class Car: FContainer
                         _hopping = false;
                         _hopProgress = 0.0f;
                         _hopHeight = 0.0f;
-                        // This runs whenever any car type finishes its landing hop, so the streak
-                        // resets then, not only on the player's hops.
-                        Stats.instance.streakCurrent = 0;
+                        // The player's streak ends with its landing hop unless it jumps again
+                        // during the hop.
+                        if (_carType == CarTypes.Player)
+                        {
+                            Stats.instance.streakCurrent = 0;
+                        }
                     }
                 }
                 else

@@ -264,10 +264,10 @@ public class ScoresAndAchievementsManager
 
         if(scores.Count > 0)
         {
-            // The offset is relative to the first loaded rank, plus one. With a first rank of 1
-            // and a requested rank of 1, the index is 1, not 0. Out-of-range results return null
-            // instead of throwing.
-            int index = rank - scores[0].rank + 1;
+            // The offset is relative to the first loaded rank: with a first rank of 1 and a
+            // requested rank of 1, the index is 0. Out-of-range results return null instead of
+            // throwing.
+            int index = rank - scores[0].rank;
             
             if(index >= 0 && index < scores.Count)
             {
