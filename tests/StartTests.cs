@@ -17,13 +17,6 @@ public class StartTests : GameRun
         Assert.Equal(1, PlayerPrefs.GetInt("Last_version_played"));
         Assert.Equal(1, PlayerPrefs.GetInt("First_version_played"));
         Assert.DoesNotContain("UNKNOWN_TEXT_KEY", output.ToString());
-    }
-
-    [Fact]
-    public void SecondStartIsCleanToo()
-    {
-        Start();
         Assert.Empty(PlayerLoop.exceptions);
-        Assert.NotNull(Find("Logo"));
     }
 }

@@ -6,7 +6,6 @@ public class AudioCategory
 {
     public string Name;
     public float Volume = 1f;
-    public List<AudioItem> AudioItems = new List<AudioItem>();
 
     public AudioCategory(string name)
     {

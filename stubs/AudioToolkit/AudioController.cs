@@ -59,7 +59,6 @@ public static class AudioController
         {
             if (audioObject.audioID == audioID)
             {
-                audioObject.stopped = true;
                 _pending.Remove(audioObject);
                 stopped = true;
             }
@@ -101,7 +100,6 @@ public static class AudioController
         {
             if (audioObject.isMusic)
             {
-                audioObject.stopped = true;
                 _pending.Remove(audioObject);
             }
         }
@@ -148,21 +146,6 @@ public static class AudioController
         }
 
         category.Volume = volume;
-    }
-
-    public static float GetCategoryVolume(string name)
-    {
-        EnsureReady();
-
-        AudioCategory category = GetCategory(name);
-
-        if (category == null)
-        {
-            Debug.LogWarning("No audio category with name " + name);
-            return 0f;
-        }
-
-        return category.Volume;
     }
 
     private static AudioCategory GetCategory(string name)
@@ -282,11 +265,9 @@ public static class AudioController
                     item.category = category;
 
                     AudioSubItem subItem = new AudioSubItem();
-                    subItem.item = item;
                     subItem.Clip = Resources.Load("Audio/" + category.Name + "/" + id) as AudioClip;
                     item.subItems = new AudioSubItem[] { subItem };
 
-                    category.AudioItems.Add(item);
                     _items.Add(id, item);
                 }
             }
@@ -341,8 +322,6 @@ public static class AudioController
 
     private static void StartSound(AudioObject audioObject)
     {
-        audioObject.started = true;
-
         float volume = audioObject.effectiveVolume;
 
         if (audioObject.isMusic)

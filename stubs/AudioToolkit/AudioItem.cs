@@ -16,7 +16,6 @@ public class AudioItem
 public class AudioSubItem
 {
     public UnityEngine.AudioClip Clip;
-    public AudioItem item;
 
     public AudioSubItem()
     {

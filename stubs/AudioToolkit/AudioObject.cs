@@ -1,4 +1,4 @@
-// Stand-in for the audio toolkit's AudioObject: one played sound (its item, category, volume and pitch).
+// Stand-in for the audio toolkit's AudioObject: one played sound (its id, category, volume and pitch).
 using System;
 
 public class AudioObject
@@ -11,17 +11,11 @@ public class AudioObject
     internal bool isMusic;
 
     public string audioID { get; private set; }
-    public AudioItem audioItem { get; private set; }
     public AudioCategory category { get; private set; }
     public float delay { get; private set; }
 
-    // Set when the sound actually starts (after its delay).
-    public bool started { get; internal set; }
-    public bool stopped { get; internal set; }
-
     internal AudioObject(AudioItem item, float volume, float delay, bool isMusic)
     {
-        audioItem = item;
         audioID = item.Name;
         category = item.category;
         this.volume = volume;

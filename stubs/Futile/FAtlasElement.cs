@@ -14,7 +14,6 @@ public class FAtlasElement
     public Rect sourceRect;
 
     // The element's part of the atlas texture, 0..1, origin bottom-left.
-    public Rect uvRect;
     public Vector2 uvTopLeft;
     public Vector2 uvTopRight;
     public Vector2 uvBottomRight;
@@ -26,7 +25,6 @@ public class FAtlasElement
         this.atlas = atlas;
         this.sourceSize = sourceSize;
         this.sourceRect = sourceRect;
-        this.uvRect = uvRect;
         uvTopLeft = new Vector2(uvRect.xMin, uvRect.yMax);
         uvTopRight = new Vector2(uvRect.xMax, uvRect.yMax);
         uvBottomRight = new Vector2(uvRect.xMax, uvRect.yMin);

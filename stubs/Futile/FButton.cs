@@ -1,5 +1,5 @@
 // Stand-in for Futile's FButton: a sprite (and optional label) that takes a single touch landing in
-// its hit rectangle and signals press and release.
+// its hit rectangle and signals its release.
 using System;
 using UnityEngine;
 
@@ -7,9 +7,7 @@ public class FButton : FContainer, FSingleTouchableInterface
 {
     public delegate void FButtonSignalDelegate(FButton button);
 
-    public event FButtonSignalDelegate SignalPress;
     public event FButtonSignalDelegate SignalRelease;
-    public event FButtonSignalDelegate SignalReleaseOutside;
 
     public object data = null;
     public float expansionAmount = 10.0f;
@@ -111,11 +109,6 @@ public class FButton : FContainer, FSingleTouchableInterface
 
         SetTouchDown(true);
 
-        if (SignalPress != null)
-        {
-            SignalPress(this);
-        }
-
         return true;
     }
 
@@ -133,13 +126,6 @@ public class FButton : FContainer, FSingleTouchableInterface
             if (SignalRelease != null)
             {
                 SignalRelease(this);
-            }
-        }
-        else
-        {
-            if (SignalReleaseOutside != null)
-            {
-                SignalReleaseOutside(this);
             }
         }
     }

@@ -2,12 +2,6 @@
 public class FCharInfo
 {
     public int charID;
-    public float x;
-    public float y;
-    public float width;
-    public float height;
-    public float offsetX;
-    public float offsetY;
     public float xadvance;
 
     internal FCharInfo()

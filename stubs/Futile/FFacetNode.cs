@@ -6,7 +6,6 @@ using System;
 public class FFacetNode : FNode
 {
     protected FAtlas _atlas = null;
-    protected FFacetType _facetType = FFacetType.Quad;
     protected int _numberOfFacetsNeeded = 0;
     protected FShader _shader = null;
 
@@ -22,7 +21,6 @@ public class FFacetNode : FNode
 
     protected void Init(FFacetType facetType, FAtlas atlas, int numberOfFacetsNeeded)
     {
-        _facetType = facetType;
         _atlas = atlas;
         _numberOfFacetsNeeded = numberOfFacetsNeeded;
 

@@ -1,4 +1,4 @@
-// Stand-in for Futile's FFont: a bitmap font read from a BMFont text file, its image an atlas element.
+// Stand-in for Futile's FFont: a bitmap font read from a BMFont text file.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -6,21 +6,12 @@ using UnityEngine;
 
 public class FFont
 {
-    public string name;
-
-    private FAtlasElement _element;
     private float _lineHeight;
-    private float _offsetX;
-    private float _offsetY;
     private FTextParams _textParams;
     private Dictionary<int, FCharInfo> _charInfosByID = new Dictionary<int, FCharInfo>();
 
     internal FFont(string name, FAtlasElement element, string configPath, float offsetX, float offsetY, FTextParams textParams)
     {
-        this.name = name;
-        _element = element;
-        _offsetX = offsetX;
-        _offsetY = offsetY;
         _textParams = textParams != null ? textParams : new FTextParams();
 
         TextAsset config = Resources.Load(configPath, typeof(TextAsset)) as TextAsset;
@@ -53,12 +44,6 @@ public class FFont
             {
                 FCharInfo charInfo = new FCharInfo();
                 charInfo.charID = (int)GetFloat(values, "id");
-                charInfo.x = GetFloat(values, "x") * pointsPerPixel;
-                charInfo.y = GetFloat(values, "y") * pointsPerPixel;
-                charInfo.width = GetFloat(values, "width") * pointsPerPixel;
-                charInfo.height = GetFloat(values, "height") * pointsPerPixel;
-                charInfo.offsetX = GetFloat(values, "xoffset") * pointsPerPixel + _offsetX;
-                charInfo.offsetY = GetFloat(values, "yoffset") * pointsPerPixel + _offsetY;
                 charInfo.xadvance = GetFloat(values, "xadvance") * pointsPerPixel;
                 _charInfosByID[charInfo.charID] = charInfo;
             }

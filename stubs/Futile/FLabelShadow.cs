@@ -7,7 +7,6 @@ public class FLabelShadow : FLabel
     private float _shadowOffsetX = 1.0f;
     private float _shadowOffsetY = -1.0f;
     private float _shadowAlpha = 0.5f;
-    private Color _shadowColor = Color.black;
 
     public FLabelShadow(string fontName, string text) : base(fontName, text)
     {
@@ -29,12 +28,6 @@ public class FLabelShadow : FLabel
     {
         get { return _shadowAlpha; }
         set { _shadowAlpha = Math.Max(0.0f, Math.Min(1.0f, value)); }
-    }
-
-    public Color shadowColor
-    {
-        get { return _shadowColor; }
-        set { _shadowColor = value; }
     }
 
     // The colour of the text itself (the same as color).

@@ -9,8 +9,6 @@ public class FRenderLayer
     public Vector2[] uvs;
     public Color[] colors;
 
-    private int _vertsChangeCount = 0;
-
     internal FRenderLayer(int vertexCount)
     {
         vertices = new Vector3[vertexCount];
@@ -18,9 +16,8 @@ public class FRenderLayer
         colors = new Color[vertexCount];
     }
 
-    // A renderer would rebuild its mesh here; the stand-in only counts the changes.
+    // A renderer would rebuild its mesh here; the stand-in draws nothing.
     public void HandleVertsChange()
     {
-        _vertsChangeCount++;
     }
 }

@@ -7,13 +7,9 @@ public class FScreen
     public float height;
     public float halfWidth;
     public float halfHeight;
-    public int pixelWidth;
-    public int pixelHeight;
 
     internal FScreen(int pixelWidth, int pixelHeight, float displayScale)
     {
-        this.pixelWidth = pixelWidth;
-        this.pixelHeight = pixelHeight;
         width = pixelWidth / displayScale;
         height = pixelHeight / displayScale;
         halfWidth = width * 0.5f;

@@ -8,12 +8,7 @@ public class FShader
     public static FShader Additive = new FShader("Additive", Shader.Find("Futile/Additive"));
     public static FShader SolidColored = new FShader("SolidColored", Shader.Find("Futile/SolidColored"));
 
-    public string name;
-    public Shader shader;
-
     public FShader(string name, Shader shader)
     {
-        this.name = name;
-        this.shader = shader;
     }
 }

@@ -102,12 +102,6 @@ public class FSliceButton : FContainer, FSingleTouchableInterface
         set { _sprite.width = value; }
     }
 
-    public float height
-    {
-        get { return _sprite.height; }
-        set { _sprite.height = value; }
-    }
-
     public FLabel labelA
     {
         get { return _labelA; }

@@ -1,5 +1,5 @@
-// Stand-in for Futile's FSliceSprite: an element stretched to a width and height, its edges (insets)
-// kept. Only the outer quad is written to the render layer.
+// Stand-in for Futile's FSliceSprite: an element stretched to a width and height. Only the outer quad
+// is written to the render layer.
 using System;
 using UnityEngine;
 
@@ -7,10 +7,6 @@ public class FSliceSprite : FSprite
 {
     private float _width;
     private float _height;
-    private float _insetTop;
-    private float _insetRight;
-    private float _insetBottom;
-    private float _insetLeft;
 
     public FSliceSprite(string elementName, float width, float height, float insetTop, float insetRight, float insetBottom, float insetLeft)
         : this(Futile.atlasManager.GetElementWithName(elementName), width, height, insetTop, insetRight, insetBottom, insetLeft)
@@ -22,10 +18,6 @@ public class FSliceSprite : FSprite
     {
         _width = width;
         _height = height;
-        _insetTop = insetTop;
-        _insetRight = insetRight;
-        _insetBottom = insetBottom;
-        _insetLeft = insetLeft;
 
         Init(FFacetType.Quad, element, 1);
     }

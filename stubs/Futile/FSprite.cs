@@ -164,19 +164,6 @@ public class FSprite : FFacetNode
         set { scaleY = value / _textureRect.height; }
     }
 
-    public float anchorX
-    {
-        get { return _anchorX; }
-        set
-        {
-            if (_anchorX != value)
-            {
-                _anchorX = value;
-                UpdateLocalVertices();
-            }
-        }
-    }
-
     public float anchorY
     {
         get { return _anchorY; }
@@ -192,11 +179,6 @@ public class FSprite : FFacetNode
 
     // The quad in local points, before the sprite's scale.
     public Rect textureRect
-    {
-        get { return _textureRect; }
-    }
-
-    public Rect localRect
     {
         get { return _textureRect; }
     }

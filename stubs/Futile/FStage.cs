@@ -3,13 +3,10 @@ using System;
 
 public class FStage : FContainer
 {
-    public string name;
-
     private bool _doesNeedDepthUpdate = true;
 
     public FStage(string name) : base()
     {
-        this.name = name;
         _stage = this;
         _isOnStage = true;
     }

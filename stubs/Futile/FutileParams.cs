@@ -9,7 +9,6 @@ public class FutileParams
         public float maxLength;
         public float displayScale;
         public float resourceScale;
-        public string resourceSuffix;
     }
 
     public bool shouldLerpToNearestResolutionLevel = true;
@@ -18,17 +17,9 @@ public class FutileParams
     public int targetFrameRate = 60;
 
     internal List<FResolutionLevel> resLevels = new List<FResolutionLevel>();
-    internal bool supportsLandscapeLeft;
-    internal bool supportsLandscapeRight;
-    internal bool supportsPortrait;
-    internal bool supportsPortraitUpsideDown;
 
     public FutileParams(bool supportsLandscapeLeft, bool supportsLandscapeRight, bool supportsPortrait, bool supportsPortraitUpsideDown)
     {
-        this.supportsLandscapeLeft = supportsLandscapeLeft;
-        this.supportsLandscapeRight = supportsLandscapeRight;
-        this.supportsPortrait = supportsPortrait;
-        this.supportsPortraitUpsideDown = supportsPortraitUpsideDown;
     }
 
     public void AddResolutionLevel(float maxLength, float displayScale, float resourceScale, string resourceSuffix)
@@ -37,7 +28,6 @@ public class FutileParams
         level.maxLength = maxLength;
         level.displayScale = displayScale;
         level.resourceScale = resourceScale;
-        level.resourceSuffix = resourceSuffix;
         resLevels.Add(level);
     }
 }

@@ -18,15 +18,6 @@ public static class Go
         return tween;
     }
 
-    // Stand-in only: the tweens still running (in start order), for tests.
-    public static List<GoTween> tweens
-    {
-        get
-        {
-            return _tweens;
-        }
-    }
-
     private static void EnsureRunner()
     {
         if (_runner == null)

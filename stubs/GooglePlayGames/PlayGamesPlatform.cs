@@ -53,15 +53,6 @@ namespace GooglePlayGames
             return platform;
         }
 
-        // Stand-in only: forgets the kept scores and progress and the signed-in user.
-        public static void ResetState()
-        {
-            scores.Clear();
-            scoreDates.Clear();
-            achievements.Clear();
-            _instance = null;
-        }
-
         public ILocalUser localUser
         {
             get

@@ -4,22 +4,12 @@ using System;
 
 public enum AdMobBanner
 {
-    Phone_320x50,
-    Tablet_300x250,
-    Tablet_468x60,
-    Tablet_728x90,
     SmartBanner
 }
 
 public enum AdMobLocation
 {
-    TopLeft,
-    TopCenter,
-    TopRight,
-    Centered,
-    BottomLeft,
-    BottomCenter,
-    BottomRight
+    BottomCenter
 }
 
 public static class AdMob
@@ -28,15 +18,9 @@ public static class AdMob
     public static int answerFrames = 30;
 
     // Stand-in only, for tests.
-    public static string[] testDevices = new string[0];
     public static bool bannerShown;
-    public static int bannersCreated;
-    public static string bannerAdUnitId;
-    public static AdMobBanner bannerType;
-    public static AdMobLocation bannerLocation;
     public static bool interstitialRequested;
     public static bool interstitialReady;
-    public static int interstitialsRequested;
     public static int interstitialsDisplayed;
 
     private static int _generation;
@@ -49,8 +33,6 @@ public static class AdMob
     public static void setTestDevices(string[] devices)
     {
         CheckNewStart();
-
-        testDevices = devices ?? new string[0];
     }
 
     // Shows a banner (this device is Android, so the Android ad unit is used); its ad arrives on a later frame.
@@ -58,17 +40,12 @@ public static class AdMob
     {
         CheckNewStart();
 
-        bannerAdUnitId = androidAdUnitId;
-        bannerType = type;
-        bannerLocation = location;
-
         if (bannerShown)
         {
             return;
         }
 
         bannerShown = true;
-        bannersCreated++;
         Console.WriteLine("[banner] shown");
 
         PluginsRunner.Later(answerFrames, () =>
@@ -104,7 +81,6 @@ public static class AdMob
         }
 
         interstitialRequested = true;
-        interstitialsRequested++;
         Console.WriteLine("[interstitial] requested");
 
         PluginsRunner.Later(answerFrames, () =>
@@ -151,11 +127,8 @@ public static class AdMob
     public static void ResetState()
     {
         bannerShown = false;
-        bannersCreated = 0;
-        bannerAdUnitId = null;
         interstitialRequested = false;
         interstitialReady = false;
-        interstitialsRequested = 0;
         interstitialsDisplayed = 0;
     }
 

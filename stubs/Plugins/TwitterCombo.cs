@@ -9,19 +9,14 @@ public static class TwitterCombo
     public static int answerFrames = 30;
 
     // Stand-in only, for tests.
-    public static string consumerKey;
-    public static string consumerSecret;
     public static bool loggedIn;
     public static string username = "player";
     public static string lastStatusText;
     public static string lastImagePath;
     public static int postsSent;
-    public static int postsFailed;
 
     public static void init(string key, string secret)
     {
-        consumerKey = key;
-        consumerSecret = secret;
     }
 
     public static bool isLoggedIn()
@@ -49,16 +44,6 @@ public static class TwitterCombo
         Post(status, pathToImage);
     }
 
-    // Stand-in only: signed out and nothing posted.
-    public static void ResetState()
-    {
-        loggedIn = false;
-        lastStatusText = null;
-        lastImagePath = null;
-        postsSent = 0;
-        postsFailed = 0;
-    }
-
     private static void Post(string status, string pathToImage)
     {
         lastStatusText = status;
@@ -80,7 +65,6 @@ public static class TwitterCombo
             }
             else
             {
-                postsFailed++;
                 Console.WriteLine("[twitter] post failed: not logged in");
                 TwitterManager.RaiseRequestDidFail("not logged in");
             }

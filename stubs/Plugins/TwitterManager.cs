@@ -16,14 +16,6 @@ public static class TwitterManager
         }
     }
 
-    internal static void RaiseLoginFailed(string error)
-    {
-        if (loginFailedEvent != null)
-        {
-            loginFailedEvent(error);
-        }
-    }
-
     internal static void RaiseRequestDidFinish(object result)
     {
         if (requestDidFinishEvent != null)

@@ -30,30 +30,6 @@ namespace UnityEngine
             }
         }
 
-        public T GetComponent<T>()
-        {
-            return _gameObject == null ? default(T) : _gameObject.GetComponent<T>();
-        }
-
-        internal override void DestroyNow()
-        {
-            if (destroyed)
-            {
-                return;
-            }
-            if (IsActiveAndEnabled())
-            {
-                PlayerLoop.SendMessage(this, "OnDisable");
-            }
-            PlayerLoop.SendMessage(this, "OnDestroy");
-            base.DestroyNow();
-            PlayerLoop.Unregister(this);
-            if (!ReferenceEquals(_gameObject, null))
-            {
-                _gameObject.RemoveComponent(this);
-            }
-        }
-
         internal virtual bool IsActiveAndEnabled()
         {
             return IsAlive(this) && _gameObject != null;

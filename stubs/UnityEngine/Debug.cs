@@ -14,10 +14,5 @@ namespace UnityEngine
         {
             Console.WriteLine(message == null ? "Null" : message.ToString());
         }
-
-        public static void LogError(object message)
-        {
-            Console.WriteLine(message == null ? "Null" : message.ToString());
-        }
     }
 }

@@ -6,13 +6,6 @@ namespace UnityEngine
 {
     public sealed class GameObject : Object
     {
-        private readonly List<Component> components = new List<Component>();
-
-        public GameObject()
-        {
-            name = "New Game Object";
-        }
-
         public GameObject(string name)
         {
             this.name = name;
@@ -22,7 +15,6 @@ namespace UnityEngine
         {
             T component = new T();
             component.gameObject = this;
-            components.Add(component);
             PlayerLoop.Register(component);
             PlayerLoop.SendMessage(component, "Awake");
             if (component.IsActiveAndEnabled())
@@ -30,36 +22,6 @@ namespace UnityEngine
                 PlayerLoop.SendMessage(component, "OnEnable");
             }
             return component;
-        }
-
-        public T GetComponent<T>()
-        {
-            foreach (Component component in components)
-            {
-                if (component is T && IsAlive(component))
-                {
-                    return (T)(object)component;
-                }
-            }
-            return default(T);
-        }
-
-        internal void RemoveComponent(Component component)
-        {
-            components.Remove(component);
-        }
-
-        internal override void DestroyNow()
-        {
-            if (destroyed)
-            {
-                return;
-            }
-            foreach (Component component in components.ToArray())
-            {
-                component.DestroyNow();
-            }
-            base.DestroyNow();
         }
     }
 }

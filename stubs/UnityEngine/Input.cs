@@ -13,10 +13,7 @@ namespace UnityEngine
         private static bool mouseWentUp;
         private static Vector3 _mousePosition;
 
-        private static readonly HashSet<KeyCode> pendingKeysDown = new HashSet<KeyCode>();
         private static readonly HashSet<KeyCode> pendingKeysUp = new HashSet<KeyCode>();
-        private static readonly HashSet<KeyCode> keysHeld = new HashSet<KeyCode>();
-        private static readonly HashSet<KeyCode> keysDownThisFrame = new HashSet<KeyCode>();
         private static readonly HashSet<KeyCode> keysUpThisFrame = new HashSet<KeyCode>();
 
         // Mouse position in pixels, origin at the bottom left of the screen.
@@ -40,16 +37,6 @@ namespace UnityEngine
             return button == 0 && mouseWentUp;
         }
 
-        public static bool GetKeyDown(KeyCode key)
-        {
-            return keysDownThisFrame.Contains(key);
-        }
-
-        public static bool GetKey(KeyCode key)
-        {
-            return keysHeld.Contains(key);
-        }
-
         public static bool GetKeyUp(KeyCode key)
         {
             return keysUpThisFrame.Contains(key);
@@ -60,12 +47,6 @@ namespace UnityEngine
         {
             pendingMouseHeld = held;
             pendingMousePosition = pixelPosition;
-        }
-
-        // Stand-in only, for the host: the key goes down on the next frame (GetKeyDown true that frame, GetKey until SendKeyUp).
-        public static void SendKeyDown(KeyCode key)
-        {
-            pendingKeysDown.Add(key);
         }
 
         // Stand-in only, for the host: the key goes up on the next frame (GetKeyUp true during that frame only).
@@ -83,21 +64,11 @@ namespace UnityEngine
             mouseWentDown = mouseHeld && !wasHeld;
             mouseWentUp = !mouseHeld && wasHeld;
 
-            keysDownThisFrame.Clear();
             keysUpThisFrame.Clear();
-            foreach (KeyCode key in pendingKeysDown)
-            {
-                if (keysHeld.Add(key))
-                {
-                    keysDownThisFrame.Add(key);
-                }
-            }
             foreach (KeyCode key in pendingKeysUp)
             {
-                keysHeld.Remove(key);
                 keysUpThisFrame.Add(key);
             }
-            pendingKeysDown.Clear();
             pendingKeysUp.Clear();
         }
 
@@ -109,10 +80,7 @@ namespace UnityEngine
             mouseWentDown = false;
             mouseWentUp = false;
             _mousePosition = Vector3.zero;
-            pendingKeysDown.Clear();
             pendingKeysUp.Clear();
-            keysHeld.Clear();
-            keysDownThisFrame.Clear();
             keysUpThisFrame.Clear();
         }
     }

@@ -35,20 +35,6 @@ namespace UnityEngine
             _name = value;
         }
 
-        public static void Destroy(Object obj)
-        {
-            if (IsAlive(obj))
-            {
-                obj.DestroyNow();
-            }
-        }
-
-        // What a destroyed Object does on its way out (components send OnDisable/OnDestroy).
-        internal virtual void DestroyNow()
-        {
-            destroyed = true;
-        }
-
         internal static bool IsAlive(Object obj)
         {
             return !ReferenceEquals(obj, null) && !obj.destroyed;
@@ -84,11 +70,6 @@ namespace UnityEngine
             return !(a == b);
         }
 
-        public static implicit operator bool(Object obj)
-        {
-            return IsAlive(obj);
-        }
-
         public override bool Equals(object other)
         {
             if (other == null)
@@ -106,11 +87,6 @@ namespace UnityEngine
         public override int GetHashCode()
         {
             return instanceId;
-        }
-
-        public override string ToString()
-        {
-            return name + " (" + GetType().FullName + ")";
         }
     }
 }

@@ -104,18 +104,6 @@ namespace UnityEngine
             components.Add(component);
         }
 
-        internal static void Unregister(Component component)
-        {
-            components.Remove(component);
-            foreach (Coroutine coroutine in coroutines)
-            {
-                if (ReferenceEquals(coroutine.owner, component))
-                {
-                    coroutine.finished = true;
-                }
-            }
-        }
-
         // Calls the message method NAME (public or private, declared on the type or a base type) if the component has one.
         internal static void SendMessage(Component component, string name, params object[] args)
         {

@@ -104,23 +104,6 @@ namespace UnityEngine
             Current.ints[key] = value;
         }
 
-        public static float GetFloat(string key)
-        {
-            return GetFloat(key, 0f);
-        }
-
-        public static float GetFloat(string key, float defaultValue)
-        {
-            float value;
-            return Current.floats.TryGetValue(key, out value) ? value : defaultValue;
-        }
-
-        public static void SetFloat(string key, float value)
-        {
-            DeleteKey(key);
-            Current.floats[key] = value;
-        }
-
         public static string GetString(string key)
         {
             return GetString(key, "");

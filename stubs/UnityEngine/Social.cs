@@ -51,10 +51,5 @@ namespace UnityEngine
         {
             Platform.ShowAchievementsUI();
         }
-
-        public static void ShowLeaderboardUI()
-        {
-            Platform.ShowLeaderboardUI();
-        }
     }
 }

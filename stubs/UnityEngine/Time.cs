@@ -10,14 +10,12 @@ namespace UnityEngine
         public static float deltaTime { get { return FrameLength; } }
         public static float smoothDeltaTime { get { return FrameLength; } }
         public static float fixedDeltaTime { get { return FrameLength; } }
-        public static float time { get; private set; }
         public static float timeSinceLevelLoad { get; private set; }
         public static int frameCount { get; private set; }
 
         // Stand-in only: called by PlayerLoop.RunFrame.
         internal static void Advance()
         {
-            time += FrameLength;
             timeSinceLevelLoad += FrameLength;
             frameCount++;
         }
@@ -25,7 +23,6 @@ namespace UnityEngine
         // Stand-in only: called by PlayerLoop.Reset.
         internal static void Clear()
         {
-            time = 0f;
             timeSinceLevelLoad = 0f;
             frameCount = 0;
         }

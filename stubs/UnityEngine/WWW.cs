@@ -19,29 +19,6 @@ namespace UnityEngine
             }
         }
 
-        public string url
-        {
-            get { return _url; }
-        }
-
-        public bool isDone
-        {
-            get { return true; }
-        }
-
-        // Null when the file was read; otherwise why not (there is no network here).
-        public string error
-        {
-            get
-            {
-                if (localPath == null)
-                {
-                    return "no network in the stand-in player";
-                }
-                return File.Exists(localPath) ? null : "file not found: " + localPath;
-            }
-        }
-
         // The clip in the file (the same clip on every call); isReadyToPlay once the file exists.
         public AudioClip audioClip
         {
