@@ -1,6 +1,7 @@
 // Stand-in for Google Play Games' local user (GooglePlayGames): sign-in answered about a second after the call,
 // successful when the device has an account (PlayGamesPlatform.deviceSignedIn).
 using System;
+using UnityEngine;
 using UnityEngine.SocialPlatforms;
 
 namespace GooglePlayGames
@@ -18,7 +19,7 @@ namespace GooglePlayGames
 
         public void Authenticate(Action<bool> callback)
         {
-            PlayGamesRunner.Later(authenticateFrames, () =>
+            PlayerLoop.Later(authenticateFrames, () =>
             {
                 _authenticated = PlayGamesPlatform.deviceSignedIn;
 

@@ -35,11 +35,9 @@ namespace GooglePlayGames
         {
             get
             {
-                // A new start (first use, or after PlayerLoop.Reset) gets a new platform, not signed in.
-                if (_instance == null || !PlayGamesRunner.IsRunning)
+                if (_instance == null)
                 {
                     _instance = new PlayGamesPlatform();
-                    PlayGamesRunner.EnsureRunning();
                 }
                 return _instance;
             }
@@ -97,7 +95,7 @@ namespace GooglePlayGames
         // Gives the local user's kept score on that leaderboard (none when signed out or nothing was reported).
         public void LoadScores(string leaderboardID, Action<IScore[]> callback)
         {
-            PlayGamesRunner.Later(1, () =>
+            PlayerLoop.Later(1, () =>
             {
                 List<IScore> loaded = new List<IScore>();
                 long kept;
@@ -181,7 +179,7 @@ namespace GooglePlayGames
                 return;
             }
 
-            PlayGamesRunner.Later(1, () => callback(success));
+            PlayerLoop.Later(1, () => callback(success));
         }
     }
 }

@@ -1,6 +1,7 @@
 // Stand-in for the AdMob plug-in (AdMob, AdMobBanner, AdMobLocation): no ad network; the banner and the
 // interstitial are printed and kept in public statics.
 using System;
+using UnityEngine;
 
 public enum AdMobBanner
 {
@@ -23,8 +24,6 @@ public static class AdMob
     public static bool interstitialReady;
     public static int interstitialsDisplayed;
 
-    private static int _generation;
-
     public static event Action receivedAdEvent;
     public static event Action<string> failedToReceiveAdEvent;
     public static event Action interstitialReceivedAdEvent;
@@ -32,14 +31,11 @@ public static class AdMob
 
     public static void setTestDevices(string[] devices)
     {
-        CheckNewStart();
     }
 
     // Shows a banner (this device is Android, so the Android ad unit is used); its ad arrives on a later frame.
     public static void createBanner(string iosAdUnitId, string androidAdUnitId, AdMobBanner type, AdMobLocation location)
     {
-        CheckNewStart();
-
         if (bannerShown)
         {
             return;
@@ -48,7 +44,7 @@ public static class AdMob
         bannerShown = true;
         Console.WriteLine("[banner] shown");
 
-        PluginsRunner.Later(answerFrames, () =>
+        PlayerLoop.Later(answerFrames, () =>
         {
             if (bannerShown && receivedAdEvent != null)
             {
@@ -59,8 +55,6 @@ public static class AdMob
 
     public static void destroyBanner()
     {
-        CheckNewStart();
-
         if (!bannerShown)
         {
             return;
@@ -73,8 +67,6 @@ public static class AdMob
     // Asks for an interstitial (Android ad unit); it becomes ready on a later frame.
     public static void requestInterstital(string androidAdUnitId, string iosAdUnitId)
     {
-        CheckNewStart();
-
         if (interstitialRequested || interstitialReady)
         {
             return;
@@ -83,7 +75,7 @@ public static class AdMob
         interstitialRequested = true;
         Console.WriteLine("[interstitial] requested");
 
-        PluginsRunner.Later(answerFrames, () =>
+        PlayerLoop.Later(answerFrames, () =>
         {
             if (!interstitialRequested)
             {
@@ -103,16 +95,12 @@ public static class AdMob
 
     public static bool isInterstitalReady()
     {
-        CheckNewStart();
-
         return interstitialReady;
     }
 
     // Shows the ready interstitial, which is then used up (a new one must be requested).
     public static void displayInterstital()
     {
-        CheckNewStart();
-
         if (!interstitialReady)
         {
             return;
@@ -121,26 +109,5 @@ public static class AdMob
         interstitialReady = false;
         interstitialsDisplayed++;
         Console.WriteLine("[interstitial] displayed");
-    }
-
-    // Stand-in only: back to no banner and no interstitial (the event handlers are kept).
-    public static void ResetState()
-    {
-        bannerShown = false;
-        interstitialRequested = false;
-        interstitialReady = false;
-        interstitialsDisplayed = 0;
-    }
-
-    // A new start of the app (first call, or the first after PlayerLoop.Reset) has no banner and no interstitial.
-    private static void CheckNewStart()
-    {
-        PluginsRunner.EnsureRunning();
-
-        if (_generation != PluginsRunner.generation)
-        {
-            _generation = PluginsRunner.generation;
-            ResetState();
-        }
     }
 }

@@ -1,6 +1,7 @@
 // Stand-in for the Twitter plug-in's TwitterCombo: a local account instead of Twitter. The login dialog signs it
 // in; a post is kept and answered through TwitterManager's events on a later frame.
 using System;
+using UnityEngine;
 using System.Collections.Generic;
 
 public static class TwitterCombo
@@ -31,7 +32,7 @@ public static class TwitterCombo
         Console.WriteLine("[twitter] login dialog: signed in");
 
         string name = username;
-        PluginsRunner.Later(answerFrames, () => TwitterManager.RaiseLoginSucceeded(name));
+        PlayerLoop.Later(answerFrames, () => TwitterManager.RaiseLoginSucceeded(name));
     }
 
     public static void postStatusUpdate(string status)
@@ -51,7 +52,7 @@ public static class TwitterCombo
 
         bool canPost = loggedIn;
 
-        PluginsRunner.Later(answerFrames, () =>
+        PlayerLoop.Later(answerFrames, () =>
         {
             if (canPost)
             {

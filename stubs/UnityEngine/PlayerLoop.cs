@@ -12,13 +12,15 @@ namespace UnityEngine
         private static readonly List<Component> components = new List<Component>();
         private static readonly List<Coroutine> coroutines = new List<Coroutine>();
         private static readonly Dictionary<string, MethodInfo> messageCache = new Dictionary<string, MethodInfo>();
+        private static readonly List<KeyValuePair<int, Action>> later = new List<KeyValuePair<int, Action>>();
 
         // When true, an exception thrown by a message or a coroutine is thrown on to the host;
         // when false (the default, as in Unity) it is written to standard error, kept in `exceptions`, and the frame goes on.
         public static bool rethrowExceptions = false;
         public static readonly List<Exception> exceptions = new List<Exception>();
 
-        // One frame of 1/60 s: input edges, Time, Start/Update on every enabled MonoBehaviour in the order added, then coroutines.
+        // One frame of 1/60 s: input edges, Time, Start/Update on every enabled MonoBehaviour in the order added, the
+        // actions due this frame, then coroutines.
         public static void RunFrame()
         {
             Input.BeginFrame();
@@ -44,7 +46,29 @@ namespace UnityEngine
                 SendMessage(behaviour, "Update");
             }
 
+            foreach (KeyValuePair<int, Action> pending in later.ToArray())
+            {
+                if (pending.Key <= Time.frameCount && later.Remove(pending))
+                {
+                    try
+                    {
+                        pending.Value();
+                    }
+                    catch (Exception e)
+                    {
+                        Report(e);
+                    }
+                }
+            }
+
             ResumeCoroutines();
+        }
+
+        // Stand-in only, for the service stand-ins: runs action the given number of frames from now (at least
+        // one), as a service answers after its round trip and never inside the call.
+        public static void Later(int frames, Action action)
+        {
+            later.Add(new KeyValuePair<int, Action>(Time.frameCount + Math.Max(1, frames), action));
         }
 
         public static void RunFrames(int count)
@@ -94,6 +118,7 @@ namespace UnityEngine
             Object.DestroyAllSilently();
             components.Clear();
             coroutines.Clear();
+            later.Clear();
             exceptions.Clear();
             Time.Clear();
             Input.Clear();
