@@ -62,6 +62,33 @@ public class CarAndLayersTests : GameRun
     }
 
     [Fact]
+    public void OnlyThePlayersLandingHopEndsItsStreak()
+    {
+        Build();
+        Car enemy = new Car();
+        enemy.Reset(CarTypes.Enemy_Jump, _layers.layerWidth, _layers.layerScale);
+        enemy.layer = LayerNr(0);
+        enemy.gameY = enemy.layer.gameY;
+        Stats.instance.streakCurrent = 3;
+        enemy.StartJump();
+        enemy.EndJump();
+        for (int frame = 0; frame < 120; frame++)
+        {
+            enemy.Update(1.0f / 60.0f, _layers);
+        }
+        Assert.Equal(CarStates.Driving, enemy.state);
+        Assert.Equal(3u, Stats.instance.streakCurrent);
+
+        RunJump(20);
+        Assert.Equal(4u, Stats.instance.streakCurrent);
+        for (int frame = 0; frame < 10; frame++)
+        {
+            _car.Update(1.0f / 60.0f, _layers);
+        }
+        Assert.Equal(0u, Stats.instance.streakCurrent);
+    }
+
+    [Fact]
     public void JumpStartsOnlyWhileDriving()
     {
         Build();
