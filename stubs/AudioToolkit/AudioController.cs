@@ -177,20 +177,6 @@ public static class AudioController
         return null;
     }
 
-    // Stand-in only: forgets the categories, the sounds and the music state (built again on the next call).
-    public static void ResetState()
-    {
-        _categories = null;
-        _items.Clear();
-        _pending.Clear();
-        startedSounds.Clear();
-        musicEnabled = true;
-        musicPaused = false;
-        musicStopped = false;
-        allPaused = false;
-        currentMusicId = null;
-    }
-
     private static AudioObject PlayItem(string audioID, float volume, float delay, bool isMusic)
     {
         EnsureReady();
@@ -209,12 +195,11 @@ public static class AudioController
         return audioObject;
     }
 
-    // A new runner (the first call, or the first after PlayerLoop.Reset) means a fresh start: the items are built again.
+    // The runner and the items are made on the first call.
     private static void EnsureReady()
     {
         if (_runner == null)
         {
-            ResetState();
             _runner = new GameObject("AudioController").AddComponent<AudioControllerRunner>();
         }
 

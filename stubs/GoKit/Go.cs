@@ -22,8 +22,6 @@ public static class Go
     {
         if (_runner == null)
         {
-            // A new runner means the old world was reset: its tweens belong to destroyed objects.
-            _tweens.Clear();
             _runner = new UnityEngine.GameObject("GoKit").AddComponent<GoKitRunner>();
         }
     }
