@@ -37,6 +37,16 @@ public class FButton : FContainer, FSingleTouchableInterface
         AddChild(_sprite);
     }
 
+    // For buttons with another kind of face: the sprite shows its element when up, downElement when held.
+    protected FButton(FSprite sprite, FAtlasElement downElement) : base()
+    {
+        _upElement = sprite.element;
+        _downElement = downElement;
+
+        _sprite = sprite;
+        AddChild(_sprite);
+    }
+
     public virtual FLabel AddLabel(string fontName, string text, Color color)
     {
         if (_label != null)
@@ -123,10 +133,15 @@ public class FButton : FContainer, FSingleTouchableInterface
 
         if (IsTouchInside(touch))
         {
-            if (SignalRelease != null)
-            {
-                SignalRelease(this);
-            }
+            SendRelease();
+        }
+    }
+
+    protected virtual void SendRelease()
+    {
+        if (SignalRelease != null)
+        {
+            SignalRelease(this);
         }
     }
 
