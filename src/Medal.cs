@@ -194,7 +194,7 @@ public class Medal : FSpacer
                 
                 if (_progress >= 1.0f)
                 {
-                    _state = MedalStates.Done;
+                    _state = MedalStates.Shake;
                     _progress = 0;
                     SoundPlayer.instance.PlaySoundDelayed("Shine", 0.1f);
 
@@ -214,8 +214,6 @@ public class Medal : FSpacer
                     _orgX = x;
                     _orgY = y;
                     
-                    // The shake time is stored here, but the state is set to Done, so the Shake
-                    // branch is reached only if the state is set elsewhere.
                     _shakeTime = 0.25f;
                 }
                 

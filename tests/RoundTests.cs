@@ -119,12 +119,25 @@ public class RoundTests : RoundRun
         Assert.True(Game.x != 0.0f || Game.y != 0.0f);
         Assert.Equal(1, Handheld.vibrations);
 
+        Logo logo = Field<Logo>(Page, "_logo");
+        for (int i = 0; i < 600 && (logo.medal == null || Field<MedalStates>(logo.medal, "_state") != MedalStates.Shake); i++)
+        {
+            PlayerLoop.RunFrame();
+        }
+        Medal medal = logo.medal;
+        float placeX = medal.x, placeY = medal.y;
+        PlayerLoop.RunFrame();
+        Assert.True(medal.x != placeX || medal.y != placeY);
+        Wait(0.3f);
+        Assert.Equal(MedalStates.Done, Field<MedalStates>(medal, "_state"));
+        Assert.Equal(placeX, medal.x);
+        Assert.Equal(placeY, medal.y);
+
         Wait(3.0f);
         Assert.Equal(1u, Stats.instance.gamesPlayed);
         Assert.Equal(12u, Stats.instance.scoreRecord);
         Assert.Contains("\"scoreLast\":12", PlayerPrefs.GetString("Stats"));
         Assert.Equal(12L, GooglePlayGames.PlayGamesPlatform.scores["YOUR_LEADERBOARD_ID_BEST_SCORE"]);
-        Logo logo = Field<Logo>(Page, "_logo");
         Assert.Equal("12", Field<FLabel>(logo, "_labelScore").text);
         Assert.NotNull(Find(string.Format(TextManager.GetInstance().GetText("BEST_SCORE"), "12")));
         Assert.NotNull(logo.medal);
