@@ -9,15 +9,11 @@ public static class EaseMethods
     /// </summary>
     public static readonly EaseMethod easeMethodFixed = t => 0.0f;
     public static readonly EaseMethod easeMethodLinear = t => t;
-    public static readonly EaseMethod easeMethodInSine = NMMath.EaseInSine;
-    public static readonly EaseMethod easeMethodOutSine = NMMath.EaseOutSine;
     public static readonly EaseMethod easeMethodInOutSine = NMMath.EaseInOutSine;
     public static readonly EaseMethod easeMethodInCubic = NMMath.EaseInCubic;
     public static readonly EaseMethod easeMethodOutCubic = NMMath.EaseOutCubic;
-    public static readonly EaseMethod easeMethodInOutQuart = NMMath.EaseInOutQuart;
     public static readonly EaseMethod easeMethodOutQuint = NMMath.EaseOutQuint;
     public static readonly EaseMethod easeMethodInCirc = NMMath.EaseInCirc;
     public static readonly EaseMethod easeMethodOutBack = NMMath.EaseOutBack;
     public static readonly EaseMethod easeMethodInOutBack = NMMath.EaseInOutBack;
-    public static readonly EaseMethod easeMethodOutElastic = NMMath.EaseOutElastic;
 }

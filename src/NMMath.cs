@@ -173,17 +173,12 @@ public static class NMMath
     /// <summary>
     /// An opaque colour from 0xRRGGBB.
     /// </summary>
-    public static Color GetColorFromHex(uint hex)
+    public static Color GetColorFromHex(int hex)
     {
         float r = ((hex >> 16) & 0xFF) / 255.0f;
         float g = ((hex >> 8) & 0xFF) / 255.0f;
         float b = (hex & 0xFF) / 255.0f;
 
         return new Color(r, g, b, 1.0f);
-    }
-
-    public static Color GetColorFromHex(int hex)
-    {
-        return GetColorFromHex((uint)hex);
     }
 }

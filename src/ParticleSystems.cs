@@ -83,25 +83,4 @@ public class ParticleSystems
             return count;
         }
     }
-
-    /// <summary>
-    /// Emitters in their slots now.
-    /// </summary>
-    public int emitterCount
-    {
-        get
-        {
-            int count = 0;
-
-            foreach (ParticleEmitter emitter in _emitters)
-            {
-                if (emitter != null)
-                {
-                    count++;
-                }
-            }
-
-            return count;
-        }
-    }
 }

@@ -4,6 +4,5 @@
 public enum ScoreLoadStates
 {
     None,
-    Loading,
     Done
 }

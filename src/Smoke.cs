@@ -120,28 +120,6 @@ public class Smoke: FFacetNode
         _isMeshDirty = true;
     }
 
-    /// <summary>
-    /// Returns every live puff to the pool.
-    /// </summary>
-    public void Reset()
-    {
-        for (int i = 0; i < _maxParticleCount; i++)
-        {
-            Snippet p = _particles[i];
-
-            if (p.timeRemaining <= 0)
-            {
-                continue;
-            }
-
-            _availableParticles[_availableParticleCount] = p;
-            _availableParticleCount++;
-            p.timeRemaining = 0.0f;
-        }
-
-        _isMeshDirty = true;
-    }
-
     public void Update(float time, float offsetY)
     {
         for (int i = 0; i < _maxParticleCount; ++i)
@@ -301,15 +279,5 @@ public class Smoke: FFacetNode
 
             _renderLayer.HandleVertsChange();
         }
-    }
-
-    public int maxParticleCount
-    {
-        get { return _maxParticleCount; }
-    }
-
-    public int availableParticleCount
-    {
-        get { return _availableParticleCount; }
     }
 }

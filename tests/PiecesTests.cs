@@ -178,7 +178,6 @@ public class PiecesTests : GameRun
 
         for (int i = 0; i < 120; i++) systems.Update(1.0f / 60.0f, 0.0f, 0.0f);
         Assert.Equal(0, systems.particleCount);
-        Assert.Equal(0, systems.emitterCount);
         Assert.Equal(0, container.GetChildCount());
     }
 

@@ -54,13 +54,5 @@ namespace GooglePlayGames
                 return _authenticated ? PlayGamesPlatform.deviceAccountId : "0";
             }
         }
-
-        public string userName
-        {
-            get
-            {
-                return _authenticated ? PlayGamesPlatform.deviceAccountName : string.Empty;
-            }
-        }
     }
 }

@@ -102,7 +102,7 @@ namespace GooglePlayGames
 
                 if (_localUser.authenticated && leaderboardID != null && scores.TryGetValue(leaderboardID, out kept))
                 {
-                    loaded.Add(new PlayGamesScore(leaderboardID, kept, _localUser.id, scoreDates[leaderboardID], 1));
+                    loaded.Add(new PlayGamesScore(kept, _localUser.id, scoreDates[leaderboardID]));
                 }
 
                 if (callback != null)
@@ -130,31 +130,6 @@ namespace GooglePlayGames
                         text.Append(", ");
                     }
                     text.Append(achievement.Key).Append('=').Append(achievement.Value.ToString("0.##", CultureInfo.InvariantCulture));
-                    first = false;
-                }
-            }
-
-            Console.WriteLine(text.ToString());
-        }
-
-        public void ShowLeaderboardUI()
-        {
-            StringBuilder text = new StringBuilder("[play games] leaderboards: ");
-
-            if (scores.Count == 0)
-            {
-                text.Append("none");
-            }
-            else
-            {
-                bool first = true;
-                foreach (KeyValuePair<string, long> score in scores)
-                {
-                    if (!first)
-                    {
-                        text.Append(", ");
-                    }
-                    text.Append(score.Key).Append('=').Append(score.Value.ToString(CultureInfo.InvariantCulture));
                     first = false;
                 }
             }

@@ -7,31 +7,17 @@ namespace GooglePlayGames
 {
     public class PlayGamesScore : IScore
     {
-        public PlayGamesScore(string leaderboardID, long value, string userID, DateTime date, int rank)
+        public PlayGamesScore(long value, string userID, DateTime date)
         {
-            this.leaderboardID = leaderboardID;
-            this.value = value;
+            this.formattedValue = value.ToString(CultureInfo.InvariantCulture);
             this.userID = userID;
             this.date = date;
-            this.rank = rank;
         }
 
-        public string leaderboardID { get; private set; }
-
-        public long value { get; private set; }
-
-        public string formattedValue
-        {
-            get
-            {
-                return value.ToString(CultureInfo.InvariantCulture);
-            }
-        }
+        public string formattedValue { get; private set; }
 
         public string userID { get; private set; }
 
         public DateTime date { get; private set; }
-
-        public int rank { get; private set; }
     }
 }

@@ -14,9 +14,8 @@ namespace UnityEngine
         private static readonly Dictionary<string, MethodInfo> messageCache = new Dictionary<string, MethodInfo>();
         private static readonly List<KeyValuePair<int, Action>> later = new List<KeyValuePair<int, Action>>();
 
-        // When true, an exception thrown by a message or a coroutine is thrown on to the host;
-        // when false (the default, as in Unity) it is written to standard error, kept in `exceptions`, and the frame goes on.
-        public static bool rethrowExceptions = false;
+        // An exception thrown by a message or a coroutine is, as in Unity, written to standard error and kept in
+        // `exceptions`, and the frame goes on.
         public static readonly List<Exception> exceptions = new List<Exception>();
 
         // One frame of 1/60 s: input edges, Time, Start/Update on every enabled MonoBehaviour in the order added, the
@@ -172,10 +171,6 @@ namespace UnityEngine
         private static void Report(Exception e)
         {
             exceptions.Add(e);
-            if (rethrowExceptions)
-            {
-                System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(e).Throw();
-            }
             Console.Error.WriteLine(e.ToString());
         }
 

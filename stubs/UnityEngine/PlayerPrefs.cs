@@ -13,7 +13,6 @@ namespace UnityEngine
         private sealed class Store
         {
             public Dictionary<string, int> ints { get; set; } = new Dictionary<string, int>();
-            public Dictionary<string, float> floats { get; set; } = new Dictionary<string, float>();
             public Dictionary<string, string> strings { get; set; } = new Dictionary<string, string>();
         }
 
@@ -52,7 +51,6 @@ namespace UnityEngine
                     if (loaded != null)
                     {
                         if (loaded.ints == null) loaded.ints = new Dictionary<string, int>();
-                        if (loaded.floats == null) loaded.floats = new Dictionary<string, float>();
                         if (loaded.strings == null) loaded.strings = new Dictionary<string, string>();
                         return loaded;
                     }
@@ -68,14 +66,13 @@ namespace UnityEngine
         public static bool HasKey(string key)
         {
             Store s = Current;
-            return s.ints.ContainsKey(key) || s.floats.ContainsKey(key) || s.strings.ContainsKey(key);
+            return s.ints.ContainsKey(key) || s.strings.ContainsKey(key);
         }
 
         public static void DeleteKey(string key)
         {
             Store s = Current;
             s.ints.Remove(key);
-            s.floats.Remove(key);
             s.strings.Remove(key);
         }
 
@@ -83,7 +80,6 @@ namespace UnityEngine
         {
             Store s = Current;
             s.ints.Clear();
-            s.floats.Clear();
             s.strings.Clear();
         }
 

@@ -14,8 +14,6 @@ namespace UnityEngine.SocialPlatforms
         void LoadScores(string leaderboardID, Action<IScore[]> callback);
 
         void ShowAchievementsUI();
-
-        void ShowLeaderboardUI();
     }
 
     public interface ILocalUser
@@ -25,22 +23,14 @@ namespace UnityEngine.SocialPlatforms
         bool authenticated { get; }
 
         string id { get; }
-
-        string userName { get; }
     }
 
     public interface IScore
     {
-        string leaderboardID { get; }
-
-        long value { get; }
-
         string formattedValue { get; }
 
         string userID { get; }
 
         DateTime date { get; }
-
-        int rank { get; }
     }
 }
