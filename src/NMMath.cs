@@ -175,10 +175,6 @@ public static class NMMath
     /// </summary>
     public static Color GetColorFromHex(int hex)
     {
-        float r = ((hex >> 16) & 0xFF) / 255.0f;
-        float g = ((hex >> 8) & 0xFF) / 255.0f;
-        float b = (hex & 0xFF) / 255.0f;
-
-        return new Color(r, g, b, 1.0f);
+        return RXColor.GetColorFromHex((uint)hex);
     }
 }
