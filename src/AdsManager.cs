@@ -147,6 +147,7 @@ public class AdsManager
 
     public void OnDisable()
     {
+        UniRate.Instance.ShouldUniRatePromptForRating -= ShouldUniRatePromptForRating;
         AdMob.receivedAdEvent -= receivedAdEvent;
         AdMob.failedToReceiveAdEvent -= failedToReceiveAdEvent;
         AdMob.interstitialReceivedAdEvent -= interstitialReceivedAdEvent;

@@ -216,8 +216,10 @@ public class Car: FContainer
                 break;
         }
         
-        // Every reset car heads right (+1) and drives; direction changes only by flipping _acc.
+        // Every reset car heads right (+1) from a standstill and drives; direction changes only by
+        // flipping _acc.
         _acc = 1;
+        _speed = 0.0f;
         _state = CarStates.Driving;
     }
 

@@ -224,7 +224,6 @@ public class Confetti: FFacetNode
             {
                 p.velocity.y += accelY;
                 p.waggle += 10 *time;
-                p.waggle = 0.0f;
 
                 p.baseX += p.velocity.x *time;
                 p.x = p.baseX + Mathf.Sin(p.waggle) *4.0f;

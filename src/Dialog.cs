@@ -168,6 +168,7 @@ public class Dialog : FContainer
 			// Instant never reaches the finishing block below, so Opened and Closed are not raised
 			// and the darkener stays for it.
 			_progress = 1.0f;
+			x = _baseX;
 			break;
 		case DialogAnimations.SlideLeft:
 			if (_state == DialogStates.Opening)

@@ -28,9 +28,9 @@ public class FButtonScale : FButton {
 	
 	private void HandleUpdateScale() {
 		if (_isTouchDown) {
-			sprite.scale = NMMath.Merge(scale, 0.9f, 5f * Time.fixedDeltaTime);
+			sprite.scale = NMMath.Merge(sprite.scale, 0.9f, 5f * Time.fixedDeltaTime);
 			if (_sliceSprite != null) {
-				_sliceSprite.scale = NMMath.Merge(scale, 0.9f, 5f * Time.fixedDeltaTime);
+				_sliceSprite.scale = NMMath.Merge(_sliceSprite.scale, 0.9f, 5f * Time.fixedDeltaTime);
 			}
 			if (label != null) {
 				label.scale = sprite.scale;
@@ -41,9 +41,9 @@ public class FButtonScale : FButton {
 				_soundPlayed = true;
 			}
 		} else {
-			sprite.scale = NMMath.Merge(scale, 1, 5f * Time.fixedDeltaTime);
+			sprite.scale = NMMath.Merge(sprite.scale, 1, 5f * Time.fixedDeltaTime);
 			if (_sliceSprite != null) {
-				_sliceSprite.scale = NMMath.Merge(scale, 1, 5f * Time.fixedDeltaTime);
+				_sliceSprite.scale = NMMath.Merge(_sliceSprite.scale, 1, 5f * Time.fixedDeltaTime);
 			}
 			if (label != null) {
 				label.scale = sprite.scale;

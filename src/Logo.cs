@@ -146,7 +146,7 @@ public class Logo : FContainer
 			// The medal sits to the right of the score block but is pulled back so its right edge
 			// stays one spacing inside the screen.
 			_medal.x = _scoreSpacer.x + _scoreSpacer.width*0.5f + _medal.width*0.5f + Defines.GUI_SPACING*2f;
-			if (_medal.x + _medal.width*0.5f > Futile.screen.halfWidth)
+			if (_medal.x + _medal.width*0.5f > Futile.screen.halfWidth - Defines.GUI_SPACING)
 			{
 				_medal.x = Futile.screen.halfWidth - _medal.width*0.5f - Defines.GUI_SPACING;
 			}

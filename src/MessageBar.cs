@@ -172,6 +172,7 @@ public class MessageBar : FContainer
 			AddChild(_spacerMain);
 
 			_badge.SetElementByName(_message.badgeElement);
+			_badge.scale = _message.badgeScale;
 			
 			// The text width is the screen width minus the badge, three spacings and a 5-unit
 			// margin.

@@ -195,7 +195,7 @@ public class ScoresAndAchievementsManagerGooglePlay: ScoresAndAchievementsManage
                 score = (long)Stats.instance.scoreFailedToReport;
             }
 
-            _scorePostState = ScorePostStates.Done;
+            _scorePostState = ScorePostStates.None;
 
             Social.ReportScore(score, leaderboardId, (bool success) => 
             {

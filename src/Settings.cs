@@ -55,11 +55,9 @@ public class Settings
     
     public void Reset()
     {
-        // Save here acts on the old object, so the stored data is the pre-reset settings and not
-        // the fresh defaults.
         _instance = new Settings();
         
-        Save();
+        _instance.Save();
     }
 
     public static Settings instance

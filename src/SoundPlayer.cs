@@ -64,9 +64,7 @@ public class SoundPlayer : MonoBehaviour
 			{
 				return false;				
 			}
-			// This is a substring test, not a suffix test, so "ogg" matches anywhere in the full
-			// path.
-			if (filename.IndexOf(fileType)>-1)
+			if (filename.EndsWith("." + fileType))
 			{
 				return true;				
 			}
@@ -91,6 +89,11 @@ public class SoundPlayer : MonoBehaviour
 		// Waits until the clip is ready before reading it.
 		while (!myAudioClip.isReadyToPlay)
 		{
+			// A file that fails to load never becomes ready, so its load ends here.
+			if (www.error != null)
+			{
+				yield break;
+			}
 			yield return www;
 		}
 		

@@ -129,11 +129,11 @@ public class Stats {
 	/// skipNextSessionReset spares the session records once, then is cleared.
 	/// </summary>
 	public void ResetSessionRecord() {
-		if (!skipNextSessionReset) {
+		if (!_instance.skipNextSessionReset) {
 			_instance.scoreSessionRecord = 0;
 			_instance.scoreSessionRecordPrevious = 0;
 		}
-		skipNextSessionReset = false;
+		_instance.skipNextSessionReset = false;
 	}
 	
 	/// <summary>

@@ -110,7 +110,12 @@ public class DialogTests : GameRun
     public void SettingsAreSavedAndApplied()
     {
         Start();
-        Tap(Find("Button_Settings"));
+        FButtonScale settings = (FButtonScale)Find("Button_Settings");
+        Vector2 at = settings.LocalToGlobal(Vector2.zero);
+        Down(at.x, at.y);
+        Wait(0.5f);
+        Assert.InRange(settings.sprite.scale, 0.9f, 0.91f);
+        Up();
         Wait(1);
         DialogSettings dialog = Shown<DialogSettings>();
 

@@ -290,4 +290,16 @@ public class PiecesTests : GameRun
         Assert.Null(Find("Really do it?"));
         Assert.Empty(PlayerLoop.exceptions);
     }
+
+    [Fact]
+    public void InstantDialogStandsAtItsPlaceFromItsFirstUpdate()
+    {
+        Start();
+        DialogYesNo dialog = new DialogYesNo("Sure?", "Really do it?", "Yes", "No");
+        dialog.Show(DialogAnimations.Instant);
+        JumpCarMain.stageGui.AddChild(dialog);
+        Wait(1.0f / 60.0f);
+        Assert.Equal(0.0f, dialog.x);
+        Assert.Equal(1.0f, dialog.scale);
+    }
 }

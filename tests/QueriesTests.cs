@@ -80,7 +80,7 @@ public class QueriesTests : GameRun
         Assert.Equal(0, bar.GetQueueLength());
         Assert.False(bar.IsMessageOpen());
 
-        bar.AddMessageToQueue("First", "one", "Success", 1.0f, 1.0f);
+        bar.AddMessageToQueue("First", "one", "Success", 0.5f, 1.0f);
         bar.AddMessageToQueue("Second", "two", "Error", 1.0f, 1.0f);
         Assert.Equal(2, bar.GetQueueLength());
 
@@ -88,6 +88,7 @@ public class QueriesTests : GameRun
         Assert.True(bar.IsMessageOpen());
         Assert.Equal(1, bar.GetQueueLength());
         Assert.NotNull(Find("First"));
+        Assert.Equal(0.5f, Field<FSprite>(bar, "_badge").scale);
         Assert.Null(Find("Second"));
         float top = Futile.screen.halfHeight;
         float shown = Field<float>(bar, "_endY");

@@ -178,6 +178,8 @@ public class RecordLayerTests : RoundRun
         Assert.Equal(1, Game.car.layer.layerNr);
         Confetti confetti = Field<Confetti>(Game, "_confetti");
         Assert.True(Field<int>(confetti, "_maxParticleCount") - Field<int>(confetti, "_availableParticleCount") > 0);
+        Wait(0.5f);
+        Assert.Contains(Field<Snippet[]>(confetti, "_particles"), p => p.delay <= 0.0f && Mathf.Abs(p.x - p.baseX) > 0.5f);
         Assert.Contains(AudioController.startedSounds, sound => sound.id == "Record");
 
         Wait(1.5f);

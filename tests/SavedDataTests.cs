@@ -30,6 +30,14 @@ public class SavedDataTests : RoundRun
         Restart();
         Assert.Equal(0u, Stats.instance.scoreDailyRecord);
         Assert.Equal(3u, Stats.instance.scoreRecord);
+
+        // Saved while the next session reset was to be skipped: the loaded flag spares the record.
+        Stats.instance.scoreSessionRecord = 3;
+        Stats.instance.skipNextSessionReset = true;
+        Stats.instance.Save();
+        Restart();
+        Assert.Equal(3u, Stats.instance.scoreSessionRecord);
+        Assert.False(Stats.instance.skipNextSessionReset);
         Assert.Empty(PlayerLoop.exceptions);
     }
 

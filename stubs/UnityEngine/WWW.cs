@@ -32,6 +32,12 @@ namespace UnityEngine
             }
         }
 
+        // Null once the request has worked; a file:// URL whose file is missing gives its message.
+        public string error
+        {
+            get { return localPath != null && !File.Exists(localPath) ? "Couldn't open file " + localPath : null; }
+        }
+
         public AudioClip GetAudioClip(bool threeD)
         {
             return audioClip;
