@@ -162,7 +162,7 @@ public class Car: FContainer
         // Player tops out at 310 units/s and Enemy_Slow at 93.
         float refWidth = _layerWidth * 1.55f;
 
-        switch (_carType) // per_car_config
+        switch (_carType)
         {
             case CarTypes.Player:
                 _car.SetElementByName("Car");

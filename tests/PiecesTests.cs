@@ -5,7 +5,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Job 15: the pieces nothing in the game calls yet, each through its public calls in a started game.
+/// The pieces nothing in the game calls yet, each through its public calls in a started game.
 /// </summary>
 public class PiecesTests : GameRun
 {

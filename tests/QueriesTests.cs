@@ -6,7 +6,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Job 15's queries (scores, message bar queue, the unsupported app state client) and the text
+/// The queries (scores, message bar queue, the unsupported app state client) and the text
 /// lookup rule.
 /// </summary>
 public class QueriesTests : GameRun
