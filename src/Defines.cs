@@ -36,8 +36,8 @@ public class Defines
     /// The dark and light stats colours are the same value, so the bars and the axis lines draw in
     /// the same colour.
     /// </summary>
-    public static Color COLOR_STATS_DARK = NMMath.GetColorFromHex(13748223);
-    public static Color COLOR_STATS_LIGHT = NMMath.GetColorFromHex(13748223);
+    public static Color COLOR_STATS_DARK = NMMath.GetColorFromHex(0xD1C7FF);
+    public static Color COLOR_STATS_LIGHT = NMMath.GetColorFromHex(0xD1C7FF);
     
     /// <summary>
     /// The splatter palette holds 5 entries, and code that picks from it by index must stay below

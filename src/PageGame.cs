@@ -109,17 +109,15 @@ public class PageGame : Page, FCapturedTouchableInterface, FSingleTouchableInter
 	public PageGame()
 		: base(PageTypes.GamePage)
 	{
-		// Rows are GamePageStates and columns GamePageEvents: (Idle,Touch), (Starting,Done),
-		// (Playing,Game_Over), (Idle,Share), (Ending,Done), (Tutorial,Touch), (Sharing,Done). Any
-		// other pair has no handler here.
-		_stateMachine = new StateMachine(6, 4);
-		_stateMachine.AddEventHandler(0, 0, Action1);
-		_stateMachine.AddEventHandler(1, 1, Action2);
-		_stateMachine.AddEventHandler(2, 2, Action3);
-		_stateMachine.AddEventHandler(0, 3, Action5);
-		_stateMachine.AddEventHandler(1, 4, Action4);
-		_stateMachine.AddEventHandler(3, 0, Action6);
-		_stateMachine.AddEventHandler(1, 5, Action7);
+		// Each handler answers one event in one state. Any other pair has no handler here.
+		_stateMachine = new StateMachine(GamePageStates.nrOfStates, GamePageEvents.nrOfEvents);
+		_stateMachine.AddEventHandler(GamePageEvents.Touch, GamePageStates.Idle, StartRound);
+		_stateMachine.AddEventHandler(GamePageEvents.Done, GamePageStates.Starting, BeginPlaying);
+		_stateMachine.AddEventHandler(GamePageEvents.Game_Over, GamePageStates.Playing, EndRound);
+		_stateMachine.AddEventHandler(GamePageEvents.Touch, GamePageStates.Tutorial, HandleTutorialTouch);
+		_stateMachine.AddEventHandler(GamePageEvents.Done, GamePageStates.Ending, FinishEnding);
+		_stateMachine.AddEventHandler(GamePageEvents.Share, GamePageStates.Idle, StartSharing);
+		_stateMachine.AddEventHandler(GamePageEvents.Done, GamePageStates.Sharing, FinishSharing);
 		_game = new Game();
 		AddChild(_game);
 		_logo = new Logo();
@@ -135,7 +133,7 @@ public class PageGame : Page, FCapturedTouchableInterface, FSingleTouchableInter
 		_cover.height = Futile.screen.height;
 		JumpCarMain.stageTransition.AddChild(_cover);
 		float angle = 0f;
-		float angleStep = 0.7853982f;
+		float angleStep = Mathf.PI / 4f;
 		for (int i = 0; i < _labelScoreShadow.Length; i++)
 		{
 			FLabel shadowLabel = new FLabel("Font", "0");
@@ -145,10 +143,10 @@ public class PageGame : Page, FCapturedTouchableInterface, FSingleTouchableInter
 			// steps form an outline; for example slot 1 sits at (2, 2) after truncation and slot 2
 			// at (0, 2).
 			int radius = ((i % 2 != 0) ? 4 : 2);
-			int offsetX = (int)(Mathf.Cos(angle) * (float)radius);
-			int offsetY = (int)(Mathf.Sin(angle) * (float)radius);
+			int offsetX = (int)(Mathf.Cos(angle) * radius);
+			int offsetY = (int)(Mathf.Sin(angle) * radius);
 			shadowLabel.x = offsetX;
-			shadowLabel.y = Futile.screen.halfHeight * 0.65f + (float)offsetY;
+			shadowLabel.y = Futile.screen.halfHeight * 0.65f + offsetY;
 			AddChild(shadowLabel);
 			_labelScoreShadow[i] = shadowLabel;
 			angle += angleStep;
@@ -170,9 +168,9 @@ public class PageGame : Page, FCapturedTouchableInterface, FSingleTouchableInter
 	public override void Start()
 	{
 		// Entering at Ending with progress 0.5 runs only the second half of the end sequence, so
-		// the cover fades in, the logo and buttons appear and Action4 then lands in Idle without a
-		// finished round.
-		_stateMachine.state = 4;
+		// the cover fades in, the logo and buttons appear and FinishEnding then lands in Idle
+		// without a finished round.
+		_stateMachine.state = GamePageStates.Ending;
 		_progress = 0.5f;
 		base.Start();
 	}
@@ -226,8 +224,8 @@ public class PageGame : Page, FCapturedTouchableInterface, FSingleTouchableInter
 		_buttonMedal.alpha = 0f;
 		_buttonsContainer.AddChild(_buttonMedal);
 		_buttonsLeft.UpdatePositions();
-		_buttonsLeft.x = (0f - Futile.screen.halfWidth) + _buttonsLeft.width * 0.5f + Defines.GUI_SPACING;
-		_buttonsLeft.y = (0f - Futile.screen.halfHeight) + _buttonsLeft.height * 0.5f + Defines.GUI_SPACING;
+		_buttonsLeft.x = -Futile.screen.halfWidth + _buttonsLeft.width * 0.5f + Defines.GUI_SPACING;
+		_buttonsLeft.y = -Futile.screen.halfHeight + _buttonsLeft.height * 0.5f + Defines.GUI_SPACING;
 		_buttonsRight = new FSpacer(FSpacerType.Horizontal, false);
 		_buttonSettings = new FButtonScale("Button_Settings", 10f);
 		_buttonsRight.AddChild(_buttonSettings);
@@ -235,8 +233,8 @@ public class PageGame : Page, FCapturedTouchableInterface, FSingleTouchableInter
 		_buttonsRight.AddChild(_buttonRate);
 		_buttonsRight.UpdatePositions();
 		_buttonsRight.x = Futile.screen.halfWidth - _buttonsRight.width * 0.5f - Defines.GUI_SPACING;
-		_buttonsRight.y = (0f - Futile.screen.halfHeight) + _buttonsRight.height * 0.5f + Defines.GUI_SPACING;
-		_buttonsLeftHidePosX = (0f - Futile.screen.halfWidth) - _buttonsLeft.width * 0.5f;
+		_buttonsRight.y = -Futile.screen.halfHeight + _buttonsRight.height * 0.5f + Defines.GUI_SPACING;
+		_buttonsLeftHidePosX = -Futile.screen.halfWidth - _buttonsLeft.width * 0.5f;
 		_buttonsLeftShowPosX = _buttonsLeft.x;
 		_buttonsRightHidePosX = Futile.screen.halfWidth + _buttonsRight.width * 0.5f;
 		_buttonsRightShowPosX = _buttonsRight.x;
@@ -276,7 +274,7 @@ public class PageGame : Page, FCapturedTouchableInterface, FSingleTouchableInter
 			{
 				_bounceButtonShare = false;
 				_buttonShare.scale = 1f;
-				_stateMachine.HandleEvent(3);
+				_stateMachine.HandleEvent(GamePageEvents.Share);
 			}
 			else
 			{
@@ -396,7 +394,7 @@ public class PageGame : Page, FCapturedTouchableInterface, FSingleTouchableInter
 			// With share visible, the side groups move in to flank it at its own width; without it
 			// they meet at the centre. These values replace the screen-edge positions set in
 			// CreateButtons.
-			_buttonsLeftShowPosX = (0f - _buttonShare.width) * 0.5f - Defines.GUI_SPACING - _buttonsLeft.width * 0.5f;
+			_buttonsLeftShowPosX = -_buttonShare.width * 0.5f - Defines.GUI_SPACING - _buttonsLeft.width * 0.5f;
 			_buttonsRightShowPosX = _buttonShare.width * 0.5f + Defines.GUI_SPACING + _buttonsRight.width * 0.5f;
 			// Scale starts at 0 so the update loop grows the button in together with the side
 			// slide, unless the instant path sets it to 1.
@@ -404,7 +402,7 @@ public class PageGame : Page, FCapturedTouchableInterface, FSingleTouchableInter
 		}
 		else
 		{
-			_buttonsLeftShowPosX = (0f - _buttonsLeft.width) * 0.5f;
+			_buttonsLeftShowPosX = -_buttonsLeft.width * 0.5f;
 			_buttonsRightShowPosX = _buttonsRight.width * 0.5f;
 		}
 		_buttonsEnabled = true;
@@ -451,7 +449,7 @@ public class PageGame : Page, FCapturedTouchableInterface, FSingleTouchableInter
 		_dialog = null;
 	}
 
-	private void Action1()
+	private void StartRound()
 	{
 		HideButtons();
 		AdsManager.instance.uniRatePromptAllowed = false;
@@ -471,23 +469,22 @@ public class PageGame : Page, FCapturedTouchableInterface, FSingleTouchableInter
 		ScoresAndAchievementsManager.instance.LoadScores(false);
 		SoundPlayer.instance.PauseMusic();
 		_game.Intro();
-		_stateMachine.state = 1;
+		_stateMachine.state = GamePageStates.Starting;
 		_progress = 0f;
 	}
 
-	private void Action2()
+	private void BeginPlaying()
 	{
 		_logo.RemoveFromContainer();
-		_stateMachine.state = 2;
+		_stateMachine.state = GamePageStates.Playing;
 		_game.state = GameStates.Waiting;
 		_progress = 0f;
 	}
 
-	private void Action3()
+	private void EndRound()
 	{
 		JumpCarMain.instance.Flash();
-		Stats stats = Stats.instance;
-		stats.gamesPlayed++;
+		Stats.instance.gamesPlayed++;
 		// The order matters: the previous score has to be shifted before scoreLast is overwritten,
 		// and the average and records are updated before Save so the saved data include this
 		// round.
@@ -502,11 +499,11 @@ public class PageGame : Page, FCapturedTouchableInterface, FSingleTouchableInter
 		// it in over the game.
 		JumpCarMain.stageGui.AddChild(_cover);
 		SoundPlayer.instance.PauseMusic();
-		_stateMachine.state = 4;
+		_stateMachine.state = GamePageStates.Ending;
 		_progress = 0f;
 	}
 
-	private void Action4()
+	private void FinishEnding()
 	{
 		_cover.RemoveFromContainer();
 		LocalAchievements.instance.Check(false);
@@ -530,15 +527,15 @@ public class PageGame : Page, FCapturedTouchableInterface, FSingleTouchableInter
 		{
 			_googlePlayButtonsTray.Reset();
 		}
-		_stateMachine.state = 0;
+		_stateMachine.state = GamePageStates.Idle;
 		_progress = 0f;
 	}
 
-	private void Action5()
+	private void HandleTutorialTouch()
 	{
 	}
 
-	private void Action6()
+	private void StartSharing()
 	{
 		HideButtons();
 		_logo.Close(false, 0f);
@@ -550,15 +547,15 @@ public class PageGame : Page, FCapturedTouchableInterface, FSingleTouchableInter
 		Stats.instance.skipNextSessionReset = true;
 		string scoreText = string.Format(TextManager.GetInstance().GetText("SHARE_TEXT_SCORE"), Stats.instance.scoreLast.ToString("#,##0"));
 		SocialManager.instance.Share(scoreText);
-		_stateMachine.state = 5;
+		_stateMachine.state = GamePageStates.Sharing;
 	}
 
-	private void Action7()
+	private void FinishSharing()
 	{
 		ShowButtons(false, 0f);
 		_logo.Open(0f);
 		_labelTapToPlay.alpha = 1f;
-		_stateMachine.state = 0;
+		_stateMachine.state = GamePageStates.Idle;
 	}
 
 	public override void HandleUpdate()
@@ -571,7 +568,7 @@ public class PageGame : Page, FCapturedTouchableInterface, FSingleTouchableInter
 		}
 		switch (_stateMachine.state)
 		{
-		case 0:
+		case GamePageStates.Idle:
 			// The label follows the game's bottom layer and blinks every 0.5 seconds while idle.
 			_labelTapToPlay.y = _game.bottomLayerY - _labelTapToPlay.height * 0.5f + 2f;
 			_tapToPlayMessageProgress -= JumpCarMain.time;
@@ -582,16 +579,16 @@ public class PageGame : Page, FCapturedTouchableInterface, FSingleTouchableInter
 			}
 			_logo.Update(JumpCarMain.time);
 			break;
-		case 1:
+		case GamePageStates.Starting:
 			_progress += JumpCarMain.time;
 			_logo.Update(JumpCarMain.time);
 			_labelTapToPlay.y = _game.bottomLayerY - _labelTapToPlay.height * 0.5f + 2f;
 			if (_progress >= 1f && _logo.state == Logo.LogoStates.Done)
 			{
-				_stateMachine.HandleEvent(1);
+				_stateMachine.HandleEvent(GamePageEvents.Done);
 			}
 			break;
-		case 2:
+		case GamePageStates.Playing:
 		{
 			// _game.touched is cleared each frame and set again only while a touch is held, so the
 			// game sees whether a touch is down.
@@ -633,15 +630,15 @@ public class PageGame : Page, FCapturedTouchableInterface, FSingleTouchableInter
 			}
 			if (_game.state == GameStates.Game_Over)
 			{
-				_stateMachine.HandleEvent(2);
+				_stateMachine.HandleEvent(GamePageEvents.Game_Over);
 			}
 			break;
 		}
-		case 3:
+		case GamePageStates.Tutorial:
 			break;
-		case 4:
+		case GamePageStates.Ending:
 		{
-			float progress = _progress;
+			float previousProgress = _progress;
 			// Ending runs 0.75 per second, about 1.33 seconds in all. The cover only fades during
 			// the second half: at progress 0.75 it is at C_curve(0.5), and it reaches full black
 			// at 1.
@@ -653,7 +650,7 @@ public class PageGame : Page, FCapturedTouchableInterface, FSingleTouchableInter
 			}
 			// Comparing the value from before this frame's step makes each threshold fire exactly
 			// once, even when one large frame step crosses it.
-			if (progress < 0.5f && _progress >= 0.5f)
+			if (previousProgress < 0.5f && _progress >= 0.5f)
 			{
 				AdsManager.instance.uniRatePromptAllowed = true;
 				if (Stats.instance.scoreSessionRecord > 0)
@@ -663,7 +660,7 @@ public class PageGame : Page, FCapturedTouchableInterface, FSingleTouchableInter
 			}
 			// The logo is swapped in and a new game is started at 0.75, while the cover hides the
 			// scene.
-			if (progress < 0.75f && _progress >= 0.75f)
+			if (previousProgress < 0.75f && _progress >= 0.75f)
 			{
 				_labelScore.alpha = 0f;
 				for (int k = 0; k < _labelScoreShadow.Length; k++)
@@ -671,8 +668,8 @@ public class PageGame : Page, FCapturedTouchableInterface, FSingleTouchableInter
 					_labelScoreShadow[k].alpha = 0f;
 				}
 				int rank = Stats.instance.DetermineRankFromScore(Stats.instance.scoreLast);
-				// A ranked result leaves the buttons hidden here; Action4 shows them after the
-				// medal is added. The first pass through Ending only has _showGameResult false, so
+				// A ranked result leaves the buttons hidden here; FinishEnding shows them after
+				// the medal is added. The first pass through Ending only has _showGameResult false, so
 				// no medal is shown then.
 				bool isRanked = rank >= 0 && _showGameResult;
 				_logo.Show(_showGameResult, !isRanked);
@@ -692,16 +689,16 @@ public class PageGame : Page, FCapturedTouchableInterface, FSingleTouchableInter
 			}
 			if (_progress >= 1f)
 			{
-				_stateMachine.HandleEvent(1);
+				_stateMachine.HandleEvent(GamePageEvents.Done);
 			}
 			break;
 		}
-		case 5:
+		case GamePageStates.Sharing:
 			_logo.Update(JumpCarMain.time);
 			SocialManager.instance.Update(JumpCarMain.time);
 			if (SocialManager.instance.state == SocialManagerStates.Idle)
 			{
-				_stateMachine.HandleEvent(1);
+				_stateMachine.HandleEvent(GamePageEvents.Done);
 			}
 			break;
 		}
@@ -770,9 +767,9 @@ public class PageGame : Page, FCapturedTouchableInterface, FSingleTouchableInter
 	{
 		// A tap starts a round only from Idle and with no dialog open. The touch flag is cleared
 		// in every state.
-		if (_stateMachine.state == 0 && _dialog == null)
+		if (_stateMachine.state == GamePageStates.Idle && _dialog == null)
 		{
-			_stateMachine.HandleEvent(0);
+			_stateMachine.HandleEvent(GamePageEvents.Touch);
 		}
 		_touched = false;
 	}

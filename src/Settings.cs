@@ -38,7 +38,7 @@ public class Settings
             {
                 // Data that is corrupt or can't be parsed falls back to defaults, so startup never
                 // throws here.
-                Debug.Log(string.Empty + e);
+                Debug.Log(e);
                 
                 _instance = new Settings();
             }

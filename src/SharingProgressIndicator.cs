@@ -29,7 +29,7 @@ public class SharingProgressIndicator : FContainer
 
     public override void HandleAddedToStage ()
     {
-        ListenForUpdate(new Futile.FutileUpdateDelegate(Update));
+        ListenForUpdate(Update);
 
         base.HandleAddedToStage();
     }
