@@ -41,16 +41,16 @@ public class LoadingPage : Page
 		Futile.atlasManager.LoadFont("Font", "Font", "Atlases/Font", 0f, 0f, textParams);
 		Stats.instance.Load();
 		LocalAchievements.instance.Load();
-		SoundPlayer.instance.SetVolume("Sound FXs", (!Settings.instance.soundFxOn) ? 0f : 1f);
+		SoundPlayer.instance.SetVolume("Sound FXs", Settings.instance.soundFxOn ? 1f : 0f);
 		AudioController.EnableMusic(Settings.instance.musicOn);
 		int lastVersionPlayed = 0;
-		if (PlayerPrefs.HasKey("Last_version_played"))
+		if (PlayerPrefs.HasKey(_key_last_version_played))
 		{
-			lastVersionPlayed = PlayerPrefs.GetInt("Last_version_played");
+			lastVersionPlayed = PlayerPrefs.GetInt(_key_last_version_played);
 		}
 		// Only a negative stored version clears stats and settings; a missing key reads as 0 and
 		// keeps the data.
-		if (lastVersionPlayed < 0)
+		if (lastVersionPlayed < Defines.DELETE_BEFORE_VERSION)
 		{
 			Debug.Log("Data was saved with an older version, starting with a clean slate.");
 			Stats.instance.Reset();
@@ -60,10 +60,10 @@ public class LoadingPage : Page
 		}
 		// Written every launch, while the first-version key is written only once, when it is still
 		// missing.
-		PlayerPrefs.SetInt("Last_version_played", 1);
-		if (!PlayerPrefs.HasKey("First_version_played"))
+		PlayerPrefs.SetInt(_key_last_version_played, Defines.VERSION);
+		if (!PlayerPrefs.HasKey(_key_first_version_played))
 		{
-			PlayerPrefs.SetInt("First_version_played", 1);
+			PlayerPrefs.SetInt(_key_first_version_played, Defines.VERSION);
 		}
 		PlayerPrefs.Save();
 		_loaded = true;
@@ -76,8 +76,7 @@ public class LoadingPage : Page
 		if (!_loaded)
 		{
 			LoadResources();
-			MessageBar instance = MessageBar.instance;
-			JumpCarMain.stageTransition.AddChild(instance);
+			JumpCarMain.stageTransition.AddChild(MessageBar.instance);
 		}
 		JumpCarMain.instance.GoToPage(PageTypes.GamePage);
 	}

@@ -116,14 +116,14 @@ public class LocalAchievements
 		AddAchievement(Achievements.Crash, 100);
 		// The medal targets come from the rank thresholds: Start uses the first and 100 the
 		// second, the same for every colour.
-		AddAchievement(Achievements.Bronze_Start, (uint)Medal.rankStatesValues[0]);
-		AddAchievement(Achievements.Bronze_100, (uint)Medal.rankStatesValues[1]);
-		AddAchievement(Achievements.Silver_Start, (uint)Medal.rankStatesValues[0]);
-		AddAchievement(Achievements.Silver_100, (uint)Medal.rankStatesValues[1]);
-		AddAchievement(Achievements.Gold_Start, (uint)Medal.rankStatesValues[0]);
-		AddAchievement(Achievements.Gold_100, (uint)Medal.rankStatesValues[1]);
-		AddAchievement(Achievements.Diamond_Start, (uint)Medal.rankStatesValues[0]);
-		AddAchievement(Achievements.Diamond_100, (uint)Medal.rankStatesValues[1]);
+		AddAchievement(Achievements.Bronze_Start, (uint)Medal.rankStatesValues[Rank_States.Once]);
+		AddAchievement(Achievements.Bronze_100, (uint)Medal.rankStatesValues[Rank_States.Cleared]);
+		AddAchievement(Achievements.Silver_Start, (uint)Medal.rankStatesValues[Rank_States.Once]);
+		AddAchievement(Achievements.Silver_100, (uint)Medal.rankStatesValues[Rank_States.Cleared]);
+		AddAchievement(Achievements.Gold_Start, (uint)Medal.rankStatesValues[Rank_States.Once]);
+		AddAchievement(Achievements.Gold_100, (uint)Medal.rankStatesValues[Rank_States.Cleared]);
+		AddAchievement(Achievements.Diamond_Start, (uint)Medal.rankStatesValues[Rank_States.Once]);
+		AddAchievement(Achievements.Diamond_100, (uint)Medal.rankStatesValues[Rank_States.Cleared]);
 		AddAchievement(Achievements.Jump_Pro, 5);
 		AddAchievement(Achievements.Jump_Master, 10);
 		AddAchievement(Achievements.Jumps_1k, 1000);
@@ -261,14 +261,14 @@ public class LocalAchievements
 	{
 		UpdateAchievement(Achievements.Good_Start, Stats.instance.gamesPlayed, forceReport);
 		UpdateAchievement(Achievements.Crash, Stats.instance.gamesPlayed, forceReport);
-		UpdateAchievement(Achievements.Bronze_Start, Stats.instance.medalsCollected[0], forceReport);
-		UpdateAchievement(Achievements.Bronze_100, Stats.instance.medalsCollected[0], forceReport);
-		UpdateAchievement(Achievements.Silver_Start, Stats.instance.medalsCollected[1], forceReport);
-		UpdateAchievement(Achievements.Silver_100, Stats.instance.medalsCollected[1], forceReport);
-		UpdateAchievement(Achievements.Gold_Start, Stats.instance.medalsCollected[2], forceReport);
-		UpdateAchievement(Achievements.Gold_100, Stats.instance.medalsCollected[2], forceReport);
-		UpdateAchievement(Achievements.Diamond_Start, Stats.instance.medalsCollected[3], forceReport);
-		UpdateAchievement(Achievements.Diamond_100, Stats.instance.medalsCollected[3], forceReport);
+		UpdateAchievement(Achievements.Bronze_Start, Stats.instance.medalsCollected[Ranks.Bronze], forceReport);
+		UpdateAchievement(Achievements.Bronze_100, Stats.instance.medalsCollected[Ranks.Bronze], forceReport);
+		UpdateAchievement(Achievements.Silver_Start, Stats.instance.medalsCollected[Ranks.Silver], forceReport);
+		UpdateAchievement(Achievements.Silver_100, Stats.instance.medalsCollected[Ranks.Silver], forceReport);
+		UpdateAchievement(Achievements.Gold_Start, Stats.instance.medalsCollected[Ranks.Gold], forceReport);
+		UpdateAchievement(Achievements.Gold_100, Stats.instance.medalsCollected[Ranks.Gold], forceReport);
+		UpdateAchievement(Achievements.Diamond_Start, Stats.instance.medalsCollected[Ranks.Diamond], forceReport);
+		UpdateAchievement(Achievements.Diamond_100, Stats.instance.medalsCollected[Ranks.Diamond], forceReport);
 		UpdateAchievement(Achievements.Jump_Pro, Stats.instance.streakRecordAllTime, forceReport);
 		UpdateAchievement(Achievements.Jump_Master, Stats.instance.streakRecordAllTime, forceReport);
 		UpdateAchievement(Achievements.Jumps_1k, Stats.instance.jumpsTotal, forceReport);

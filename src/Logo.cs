@@ -142,7 +142,7 @@ public class Logo : FContainer
 		// A negative rank means the last score earned no medal, so none is shown.
 		if (newRank >= 0)
 		{
-			_medal = new Medal(newRank, 2);
+			_medal = new Medal(newRank, Rank_States.Complete);
 			// The medal sits to the right of the score block but is pulled back so its right edge
 			// stays one spacing inside the screen.
 			_medal.x = _scoreSpacer.x + _scoreSpacer.width*0.5f + _medal.width*0.5f + Defines.GUI_SPACING*2f;

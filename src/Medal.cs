@@ -118,7 +118,7 @@ public class Medal : FSpacer
         AddStaticChild(banner);
         
         // Capped at 999 so the label fits on the banner.
-        collected = collected > 999 ? (uint)999 : collected;
+        collected = collected > 999 ? 999 : collected;
         
         FLabel label = new FLabel("Font", collected.ToString("#,##0"));
         label.alpha = 0.8f;

@@ -614,7 +614,7 @@ public class PageGame : Page, FCapturedTouchableInterface, FSingleTouchableInter
 				// The displayed score counts up by 10 per frame while more than 10 behind, then by
 				// 1, so large jumps catch up quickly without skipping the last digits. The cast to
 				// long keeps the subtraction from overflowing.
-				if ((long)Stats.instance.scoreGame - _displayedScore > 10)
+				if (Stats.instance.scoreGame - _displayedScore > 10)
 				{
 					_displayedScore += 10;
 				}

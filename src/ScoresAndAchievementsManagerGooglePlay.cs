@@ -192,7 +192,7 @@ public class ScoresAndAchievementsManagerGooglePlay: ScoresAndAchievementsManage
             // so the best unsent score is retried.
             if(Stats.instance.scoreFailedToReport > score)
             {
-                score = (long)Stats.instance.scoreFailedToReport;
+                score = Stats.instance.scoreFailedToReport;
             }
 
             _scorePostState = ScorePostStates.None;

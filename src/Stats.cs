@@ -45,9 +45,9 @@ public class Stats {
 	public uint[] recentScores = new uint[12];
 	public int recentScoreIdx = 0;
 
-	public uint[] medalsCollected = new uint[4];
-	public uint[] medalStreaks = new uint[4];
-	public uint[] medalStreaksRecords = new uint[4];
+	public uint[] medalsCollected = new uint[Ranks.NrOfRanks];
+	public uint[] medalStreaks = new uint[Ranks.NrOfRanks];
+	public uint[] medalStreaksRecords = new uint[Ranks.NrOfRanks];
 	public uint medalStreak;
 	public uint medalStreakRecord;
 	public int increasingRankStreak = 0;
@@ -163,13 +163,13 @@ public class Stats {
 	}
 
 	public int DetermineRankState(int rank) {
-		uint _medalsCollected = medalsCollected[rank];
+		uint collected = medalsCollected[rank];
 		for (int i = Medal.rankStatesValues.Length - 1; i >= 0; --i) {
-			if (_medalsCollected >= Medal.rankStatesValues[i]) {
+			if (collected >= Medal.rankStatesValues[i]) {
 				return i;
 			}
 		}
-		return -1;
+		return Rank_States.None;
 	}
 	
 	/// <summary>
@@ -254,7 +254,7 @@ public class Stats {
 	
 	public uint CountTotalMedals() {
 		uint total = 0;
-		for (int i = 0; i < 4; ++i) {
+		for (int i = 0; i < Ranks.NrOfRanks; ++i) {
 			total += medalsCollected[i];
 		}
 		return total;
