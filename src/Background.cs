@@ -72,9 +72,9 @@ public class Background : FContainer
 		}
 		else
 		{
-			int ind2 = NMRandom.Int(_topColors.Length);
-			_background.topColor = RXColor.GetColorFromHex(_topColors[ind2]);
-			_background.bottomColor = RXColor.GetColorFromHex(_bottomColors[ind2]);
+			int colorIndex = NMRandom.Int(_topColors.Length);
+			_background.topColor = RXColor.GetColorFromHex(_topColors[colorIndex]);
+			_background.bottomColor = RXColor.GetColorFromHex(_bottomColors[colorIndex]);
 		}
 	}
 	

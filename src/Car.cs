@@ -352,8 +352,8 @@ public class Car: FContainer
                 // progress 0.5, then eased. At |x| = 220 alpha is 0.
                 if (_layerWidth < Futile.screen.width)
                 {
-                    float cursorToEdgeDistance = _layerWidth *0.5f +(carWidth *0.5f) -Mathf.Abs(x);
-                    float alphaProgress = Mathf.Clamp01(cursorToEdgeDistance /carWidth);
+                    float visibleWidth = _layerWidth *0.5f +(carWidth *0.5f) -Mathf.Abs(x);
+                    float alphaProgress = Mathf.Clamp01(visibleWidth /carWidth);
                     this.alpha = NMMath.EaseInOutQuart(alphaProgress);
                 }
             }

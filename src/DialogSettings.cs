@@ -136,15 +136,15 @@ public class DialogSettings : Dialog
 		_buttonClose = new FButtonScale("Button_Close", 10);
 		// The dialog is at least wide enough for the header plus room for the close button (five
 		// button widths), but never wider than titleMaxWidth.
-		float buttonCloseWidth = Mathf.Max(labelHeader.textRect.width + _buttonClose.sprite.width * 5.0f,
+		float dialogWidth = Mathf.Max(labelHeader.textRect.width + _buttonClose.sprite.width * 5.0f,
 										   mainSpacer.width);
-		if (buttonCloseWidth > titleMaxWidth)
+		if (dialogWidth > titleMaxWidth)
 		{
-			buttonCloseWidth = titleMaxWidth;
+			dialogWidth = titleMaxWidth;
 		}
 		// The background is created after mainSpacer.UpdatePositions so it can take the measured
 		// height; MoveToBack then puts it behind the content added earlier.
-		_dialog = new FSliceSprite("Dialog", buttonCloseWidth, mainSpacer.height, 20, 20, 20, 20);
+		_dialog = new FSliceSprite("Dialog", dialogWidth, mainSpacer.height, 20, 20, 20, 20);
 		AddChild(_dialog);
 
 		_dialog.MoveToBack();
@@ -162,11 +162,11 @@ public class DialogSettings : Dialog
 
 		// Half the width left free beside the close buttons; a header wider than that is squeezed
 		// horizontally to fit.
-		float accWidth = _dialog.width - (_buttonClose.sprite.width * 2.5f);
-		accWidth /= 2.0f;
-		if (labelHeader.width > accWidth)
+		float headerWidth = _dialog.width - (_buttonClose.sprite.width * 2.5f);
+		headerWidth /= 2.0f;
+		if (labelHeader.width > headerWidth)
 		{
-			labelHeader.scaleX = (accWidth / labelHeader.width) * 2.0f;
+			labelHeader.scaleX = (headerWidth / labelHeader.width) * 2.0f;
 		}
 	}
 
@@ -232,16 +232,14 @@ public class DialogSettings : Dialog
 		// sets it.
 		if (button == _buttonReset)
 		{
-			Dialog _dialog = new DialogYesNo(TextManager.GetInstance().GetText("RESET_HEADER"), 
-			                                 TextManager.GetInstance().GetText("RESET_ARE_YOU_SURE"),
-			                                 TextManager.GetInstance().GetText("YES"), 
-			                                 TextManager.GetInstance().GetText("NO"));
-			_dialog.Show();
-			_dialog.DialogClosed += (Dialog dialog) =>
+			Dialog confirmDialog = new DialogYesNo(TextManager.GetInstance().GetText("RESET_HEADER"), 
+			                                       TextManager.GetInstance().GetText("RESET_ARE_YOU_SURE"),
+			                                       TextManager.GetInstance().GetText("YES"), 
+			                                       TextManager.GetInstance().GetText("NO"));
+			confirmDialog.Show();
+			confirmDialog.DialogClosed += (Dialog dialog) =>
 			{
-				// The outer _dialog is captured here, so the check reads the confirmation dialog
-				// and not the settings background.
-				if (_dialog.lastPressedButtonData.Equals("Yes") == true)
+				if (confirmDialog.lastPressedButtonData.Equals("Yes") == true)
 				{
 					// Reset game
 					Stats.instance.Reset();
@@ -257,7 +255,7 @@ public class DialogSettings : Dialog
 				dialog.RemoveFromContainer();
 			};
 			
-			AddChild(_dialog);
+			AddChild(confirmDialog);
 		}
 		else if (button == _buttonCredits)
 		{

@@ -50,7 +50,7 @@ public class DialogStats : Dialog
     	
         // One medal for each index 0 to 3; rankState and medalsCollected are read at the same
         // index.
-        for (int i = 0; i < 4; i++)
+        for (int i = 0; i < Ranks.NrOfRanks; i++)
         {
             int rankState = Stats.instance.DetermineRankState(i);
             Medal medal = new Medal(i, rankState);
@@ -61,9 +61,8 @@ public class DialogStats : Dialog
                 medalsWithBannersAreVisible = true;
             }
         	
-            // A medal sparkles once its count reaches the second rank threshold,
-            // rankStatesValues[1].
-            if (amount >= Medal.rankStatesValues[1])
+            // A medal sparkles once its count reaches the Cleared threshold.
+            if (amount >= Medal.rankStatesValues[Rank_States.Cleared])
             {
                 medal.Sparkle();
             }
@@ -162,11 +161,11 @@ public class DialogStats : Dialog
 
         // Room for the header with a close button on each side plus the close button's corner
         // inset, then halved; a wider header is squeezed to fit.
-        float accWidth = _dialog.width - (_buttonClose.sprite.width * 2.0f) - _buttonClose.sprite.width * 0.75f;
-        accWidth /= 2.0f;
-        if (labelHeader.width > accWidth)
+        float headerWidth = _dialog.width - (_buttonClose.sprite.width * 2.0f) - _buttonClose.sprite.width * 0.75f;
+        headerWidth /= 2.0f;
+        if (labelHeader.width > headerWidth)
         {
-            labelHeader.scaleX = (accWidth / labelHeader.width) * 2.0f;
+            labelHeader.scaleX = (headerWidth / labelHeader.width) * 2.0f;
         }
     }
 
@@ -216,35 +215,35 @@ public class DialogStats : Dialog
         {
             btnWidth = button.sprite.width;
         }
-        FSpacer _spacer = new FSpacer(FSpacerType.Vertical);
+        FSpacer lineSpacer = new FSpacer(FSpacerType.Vertical);
         // If title, value and button do not fit on one line, the value drops below the title and
         // each label is scaled down to lineWidth.
         if (leftLabel.textRect.width + rightLabel.textRect.width + btnWidth > lineWidth)
         {
-            _spacer.autoUpdate = false;
+            lineSpacer.autoUpdate = false;
             Effects.ScaleToFitWidth(leftLabel, lineWidth);
             leftLabel.x = -lineWidth * 0.5f;
             leftLabel.y = leftLabel.textRect.height * 0.5f;
-            _spacer.AddChild(leftLabel);
+            lineSpacer.AddChild(leftLabel);
             Effects.ScaleToFitWidth(rightLabel, lineWidth);
             rightLabel.x = lineWidth * 0.5f;
             rightLabel.y = -rightLabel.textRect.height * 0.5f;
-            _spacer.AddChild(rightLabel);
-            _spacer.width = lineWidth;
-            _spacer.height = leftLabel.textRect.height + rightLabel.textRect.height;
-            spacer.AddChild(_spacer);
+            lineSpacer.AddChild(rightLabel);
+            lineSpacer.width = lineWidth;
+            lineSpacer.height = leftLabel.textRect.height + rightLabel.textRect.height;
+            spacer.AddChild(lineSpacer);
         }
         else
         {
-            _spacer = new FSpacer(FSpacerType.Horizontal);
-            _spacer.autoUpdate = false;
+            lineSpacer = new FSpacer(FSpacerType.Horizontal);
+            lineSpacer.autoUpdate = false;
             leftLabel.x = -lineWidth * 0.5f;
-            _spacer.AddChild(leftLabel);
+            lineSpacer.AddChild(leftLabel);
             rightLabel.x = lineWidth * 0.5f;
-            _spacer.AddChild(rightLabel);
-            _spacer.width = lineWidth;
-            _spacer.height = leftLabel.textRect.height;
-            spacer.AddChild(_spacer);
+            lineSpacer.AddChild(rightLabel);
+            lineSpacer.width = lineWidth;
+            lineSpacer.height = leftLabel.textRect.height;
+            spacer.AddChild(lineSpacer);
         }
 
         if (button != null)
@@ -253,7 +252,7 @@ public class DialogStats : Dialog
             button.y = leftLabel.y;
             // AddStaticChild keeps the button at this hand-set position instead of letting the
             // spacer lay it out.
-            _spacer.AddStaticChild(button);
+            lineSpacer.AddStaticChild(button);
         }
 
         return rightLabel;

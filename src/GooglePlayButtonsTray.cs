@@ -10,7 +10,7 @@ public class GooglePlayButtonsTray : FContainer
 	float _progress;
 
 	FSliceSprite _background;
-	float _backgroundWidthHeight;
+	float _backgroundOpenHeight;
 
 	FSpacer _spacer;
 	
@@ -63,7 +63,7 @@ public class GooglePlayButtonsTray : FContainer
 		_buttonAchievents.alpha = 0.0f;
 		// The target background height is sampled when opening, so it follows the spacer's current
 		// layout.
-		_backgroundWidthHeight = _spacer.height;
+		_backgroundOpenHeight = _spacer.height;
 		_background.width = _buttonLeaderboard.sprite.width - 13;
 		_background.height = 0;
 		_background.alpha = 0.0f;
@@ -88,7 +88,7 @@ public class GooglePlayButtonsTray : FContainer
 				// At rate 3 each transition lasts about a third of a second if time is seconds per
 				// frame.
 				_progress += JumpCarMain.time * 3.0f;
-				_background.height = NMMath.Lerp_ease(0.0f, _backgroundWidthHeight, _progress, EaseMethods.easeMethodInOutSine);
+				_background.height = NMMath.Lerp_ease(0.0f, _backgroundOpenHeight, _progress, EaseMethods.easeMethodInOutSine);
 				_background.alpha = NMMath.Lerp_ease(0.0f, 0.3f, _progress, EaseMethods.easeMethodOutQuint);
 				// The buttons wait until halfway: progress 0.75 gives alpha 0.5 and 1.0 gives full
 				// alpha.
@@ -109,7 +109,7 @@ public class GooglePlayButtonsTray : FContainer
 				break;
 			case GooglePlayButtonsTrayStates.Disappearing:
 				_progress += JumpCarMain.time * 3.0f;
-				_background.height = NMMath.Lerp_ease(_backgroundWidthHeight, 0.0f, _progress, EaseMethods.easeMethodInOutSine);
+				_background.height = NMMath.Lerp_ease(_backgroundOpenHeight, 0.0f, _progress, EaseMethods.easeMethodInOutSine);
 				_background.alpha = NMMath.Lerp_ease(0.3f, 0.0f, _progress, EaseMethods.easeMethodOutQuint);
 				// When closing, buttons fade in the first half: progress 0.25 gives alpha 0.5, and
 				// from 0.5 on they are hidden.

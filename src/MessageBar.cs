@@ -176,8 +176,8 @@ public class MessageBar : FContainer
 			
 			// The text width is the screen width minus the badge, three spacings and a 5-unit
 			// margin.
-			float badgeDistance = Futile.screen.width - _badge.width - Defines.GUI_SPACING*3 - 5f;
-			_labelText.maxLineWidth = badgeDistance;
+			float textWidth = Futile.screen.width - _badge.width - Defines.GUI_SPACING*3 - 5f;
+			_labelText.maxLineWidth = textWidth;
 			
 			_labelText.text = _message.text;
 			_labelHeader.text = _message.header;
@@ -185,7 +185,7 @@ public class MessageBar : FContainer
 			// Text positions are computed first; the left alignment and font offset are then
 			// applied on top before the main spacer is laid out.
 			_spacerText.UpdatePositions();
-			_spacerText.width = badgeDistance;
+			_spacerText.width = textWidth;
 			_labelText.x = -(_spacerText.width*0.5f) + 5f;
 			_labelHeader.x = -(_spacerText.width*0.5f) + 5f;
 			

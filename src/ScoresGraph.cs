@@ -119,9 +119,8 @@ public class ScoresGraph : FSpacer, FCapturedTouchableInterface, FSingleTouchabl
                 if(score <= 0)
                     break;
                 
-                // This local shadows the height property. It holds the bar height as a fraction of
-                // yMax between 0 and 1, so this.height is needed below for the graph height.
-                float height = score / yMax;
+                // The bar height as a fraction of the graph height, between 0 and 1.
+                float heightFraction = score / yMax;
                 
                 FSprite bar = new FSprite("Blank");
                 bar.color = Defines.COLOR_STATS_DARK;
@@ -129,7 +128,7 @@ public class ScoresGraph : FSpacer, FCapturedTouchableInterface, FSingleTouchabl
                 // 4 pixels are taken off for the top and bottom gaps, and 2 are added back through
                 // the y offset. The Math.Max after it keeps even the smallest score visible at 1
                 // pixel tall.
-                bar.height = (int)(this.height * height - 4);
+                bar.height = (int)(height * heightFraction - 4);
                 bar.height = Math.Max(1f, bar.height);
                 // The + 1 and the width of _barWidth - 2 leave a 1-pixel gap on each side of every
                 // bar.
@@ -144,7 +143,7 @@ public class ScoresGraph : FSpacer, FCapturedTouchableInterface, FSingleTouchabl
                 
                 if(rank >= 0)
                 {
-                    Medal medal = new Medal(rank, 1);
+                    Medal medal = new Medal(rank, Rank_States.Cleared);
                     
                     medal.scale = 0.5f;
                     
@@ -179,7 +178,7 @@ public class ScoresGraph : FSpacer, FCapturedTouchableInterface, FSingleTouchabl
         AddChild(verticalLine);
         
         // The axis label shows the rounded-up yMax, not the raw best score.
-        FLabel yMaxLabel = new FLabel("Font", "" + yMax.ToString("#,##0"));
+        FLabel yMaxLabel = new FLabel("Font", yMax.ToString("#,##0"));
         yMaxLabel.alpha = 0.5f;
         yMaxLabel.color = Defines.TEXT_COLOR;
         yMaxLabel.anchorX = 0;

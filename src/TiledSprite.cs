@@ -54,25 +54,25 @@ public class TiledSprite : FSprite {
 					// tileIndex*4 to tileIndex*4+3; PopulateRenderLayer relies on the same order.
 					int tileIndex = yTile * _tilesX + xTile;
 
-					int tileIndex0 = tileIndex * 4;
-					int tileIndex1 = tileIndex * 4 + 1;
-					int tileIndex2 = tileIndex * 4 + 2;
-					int tileIndex3 = tileIndex * 4 + 3;
+					int vertexIndex0 = tileIndex * 4;
+					int vertexIndex1 = tileIndex * 4 + 1;
+					int vertexIndex2 = tileIndex * 4 + 2;
+					int vertexIndex3 = tileIndex * 4 + 3;
 
 
 					// Corners run top-left, top-right, bottom-right, bottom-left, matching the UV
 					// order written in PopulateRenderLayer.
-					_gridVertices[tileIndex0].x = xPos + tileWidth * xTile;
-					_gridVertices[tileIndex0].y = yPos + tileHeight * yTile + tileHeight;
+					_gridVertices[vertexIndex0].x = xPos + tileWidth * xTile;
+					_gridVertices[vertexIndex0].y = yPos + tileHeight * yTile + tileHeight;
 
-					_gridVertices[tileIndex1].x = xPos + tileWidth * xTile + tileWidth;
-					_gridVertices[tileIndex1].y = yPos + tileHeight * yTile + tileHeight;
+					_gridVertices[vertexIndex1].x = xPos + tileWidth * xTile + tileWidth;
+					_gridVertices[vertexIndex1].y = yPos + tileHeight * yTile + tileHeight;
 
-					_gridVertices[tileIndex2].x = xPos + tileWidth * xTile + tileWidth;
-					_gridVertices[tileIndex2].y = yPos + tileHeight * yTile;
+					_gridVertices[vertexIndex2].x = xPos + tileWidth * xTile + tileWidth;
+					_gridVertices[vertexIndex2].y = yPos + tileHeight * yTile;
 
-					_gridVertices[tileIndex3].x = xPos + tileWidth * xTile;
-					_gridVertices[tileIndex3].y = yPos + tileHeight * yTile;
+					_gridVertices[vertexIndex3].x = xPos + tileWidth * xTile;
+					_gridVertices[vertexIndex3].y = yPos + tileHeight * yTile;
 				}
 			}
 		}
@@ -110,7 +110,7 @@ public class TiledSprite : FSprite {
 					colorArray[newVertexInd3] = _alphaColor;
 				}
 			}
-			Vector3[] _vertices = _renderLayer.vertices;
+			Vector3[] vertices = _renderLayer.vertices;
 			
 			for (int yTile=0; yTile < _tilesY; yTile++)
 			{
@@ -126,15 +126,15 @@ public class TiledSprite : FSprite {
 
 					// Subtracting vertexInd0 turns the layer index back into the local grid index,
 					// since _gridVertices starts at zero.
-					_concatenatedMatrix.ApplyVector3FromLocalVector2(ref _vertices[newVertexInd0], _gridVertices[newVertexInd0 - vertexInd0], 0);
-					_concatenatedMatrix.ApplyVector3FromLocalVector2(ref _vertices[newVertexInd1], _gridVertices[newVertexInd1 - vertexInd0], 0);
-					_concatenatedMatrix.ApplyVector3FromLocalVector2(ref _vertices[newVertexInd2], _gridVertices[newVertexInd2 - vertexInd0], 0);
-					_concatenatedMatrix.ApplyVector3FromLocalVector2(ref _vertices[newVertexInd3], _gridVertices[newVertexInd3 - vertexInd0], 0);
+					_concatenatedMatrix.ApplyVector3FromLocalVector2(ref vertices[newVertexInd0], _gridVertices[newVertexInd0 - vertexInd0], 0);
+					_concatenatedMatrix.ApplyVector3FromLocalVector2(ref vertices[newVertexInd1], _gridVertices[newVertexInd1 - vertexInd0], 0);
+					_concatenatedMatrix.ApplyVector3FromLocalVector2(ref vertices[newVertexInd2], _gridVertices[newVertexInd2 - vertexInd0], 0);
+					_concatenatedMatrix.ApplyVector3FromLocalVector2(ref vertices[newVertexInd3], _gridVertices[newVertexInd3 - vertexInd0], 0);
 				}
 			}
 			
 
-			Vector2[] _uvs = _renderLayer.uvs;
+			Vector2[] uvs = _renderLayer.uvs;
 
 			for (int yTile=0; yTile < _tilesY; yTile++)
 			{
@@ -149,10 +149,10 @@ public class TiledSprite : FSprite {
 
 					// Every tile gets the element's full UV rectangle, so the image repeats rather
 					// than stretching across the grid.
-					_uvs[newVertexInd0] = _element.uvTopLeft;
-					_uvs[newVertexInd1] = _element.uvTopRight;
-					_uvs[newVertexInd2] = _element.uvBottomRight;
-					_uvs[newVertexInd3] = _element.uvBottomLeft;
+					uvs[newVertexInd0] = _element.uvTopLeft;
+					uvs[newVertexInd1] = _element.uvTopRight;
+					uvs[newVertexInd2] = _element.uvBottomRight;
+					uvs[newVertexInd3] = _element.uvBottomLeft;
 				}
 			}
 
