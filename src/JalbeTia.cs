@@ -50,7 +50,7 @@ public class JalbeTia
 			FSprite sprite = node as FSprite;
 			
 			// Dashes repeated depth times show the nesting level in the log.
-			string str =  "" +  StringExtensions.Repeat('-', depth) + sprite + ", (" + sprite.x + ", " + sprite.y + "), " + sprite.element.name;
+			string str = StringExtensions.Repeat('-', depth) + sprite + ", (" + sprite.x + ", " + sprite.y + "), " + sprite.element.name;
 			
 			UnityEngine.Debug.Log(str);
 		}
@@ -58,13 +58,13 @@ public class JalbeTia
 		{
 			FLabel label = node as FLabel;
 			
-			string str =  "" + StringExtensions.Repeat('-', depth) + node + ", (" + label.x + ", " + label.y + "), " + label.text;
+			string str = StringExtensions.Repeat('-', depth) + node + ", (" + label.x + ", " + label.y + "), " + label.text;
 			
 			UnityEngine.Debug.Log(str);
 		}
 		else
 		{
-			UnityEngine.Debug.Log("" + StringExtensions.Repeat('-', depth) + node);
+			UnityEngine.Debug.Log(StringExtensions.Repeat('-', depth) + node);
 		}
 	}
 
@@ -91,10 +91,10 @@ public class JalbeTia
 	}
 
 	//------------------------------------------------
-	public static string GetFormattedValue(int distance)
+	public static string GetFormattedValue(int value)
 	{
 		// Adds group separators, for example 1234567 gives "1,234,567" and 0 gives "0". The
 		// separator follows the current culture.
-		return distance.ToString("#,##0");
+		return value.ToString("#,##0");
 	}
 }

@@ -58,7 +58,7 @@ public class JumpCarMain : MonoBehaviour
         fparams.AddResolutionLevel(1704.0f  , 3.0f    ,0.5f    ,string.Empty);  //ipadretina  //2048x1536 - note iphone 6 plus is 1920x1080 - but it is the same ratio as iphone5 so...1704x960
         fparams.AddResolutionLevel(2048.0f  , 4.0f    ,0.5f    ,string.Empty);  //ipadretina  //2048x1536
 
-        Debug.Log("" + SystemInfo.deviceModel);
+        Debug.Log(SystemInfo.deviceModel);
         
         // This tells futile to check the highest (normally the longest dimension, width or height) side, whatever it
         // may be, and use that as the reference value when lerpToNearest is true.

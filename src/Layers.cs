@@ -104,7 +104,7 @@ public class Layers : FContainer
         }
         else
         {
-            layer.gameY = _topY + -layer.height * 0.5f;
+            layer.gameY = _topY - layer.height * 0.5f;
         }
         layer.y = layer.gameY + offsetY;
         

@@ -28,9 +28,6 @@ public class SoundPlayer : MonoBehaviour
 		//Add an audio listener to the object.
 		_soundPlayerGameObject.AddComponent<AudioListener>();
 		
-		bool soundIsPlaying = _soundSource.enabled;
-		soundIsPlaying = !soundIsPlaying;
-		
 		if (Application.isEditor)
 		{
 			absolutePath = "Assets/";
